@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Ad networks that can be selected.
+/// </summary>
+public enum AdPlatform
+{
+    Google,
+    Chartboost
+}

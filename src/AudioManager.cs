@@ -1,0 +1,351 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+/// <summary>
+/// Plays one music track and any number of temporary effect sources, all added to the "GameManager"
+/// object.
+/// </summary>
+public class AudioManager : MonoBehaviour
+{
+    /// <summary>
+    /// 常用音乐
+    /// </summary>
+    private AudioSource _musicSourceClip;
+    /// <summary>
+    /// 存储音效
+    /// </summary>
+    private System.Collections.Generic.List<EffectAudio> _effectSourceClip;
+    /// <summary>
+    /// 音乐管理类唯一标识
+    /// </summary>
+    private static AudioManager _instance;
+    /// <summary>
+    /// 音效大小
+    /// </summary>
+    private float _soundVolume = 1;
+    /// <summary>
+    /// 音乐大小
+    /// </summary>
+    private float _musicVolume = 1;
+
+    private bool soundSwitch = true;
+
+    private bool musicSwitch = true;
+
+    private struct EffectAudio
+    {
+        public string key;
+        public bool loop;
+        public AudioSource source;
+    }
+
+    /// <summary>
+    /// 音效大小
+    /// </summary>
+    public float SoundVolume
+    {
+        set
+        {
+            _soundVolume = value;
+
+            // Changing the effect volume also overrides the music volume, while _musicVolume keeps
+            // its old value.
+            foreach (var item in _effectSourceClip)
+            {
+                item.source.volume = value;
+            }
+
+            _musicSourceClip.volume = value;
+        }
+
+        get
+        {
+            return _soundVolume;
+        }
+    }
+
+    /// <summary>
+    /// 音乐大小
+    /// </summary>
+    public float MusicVolume
+    {
+        set
+        {
+            _musicVolume = value;
+            _musicSourceClip.volume = value;
+
+        }
+        get
+        {
+            return _musicVolume;
+        }
+    }
+
+    /// <summary>
+    /// 得到管理类唯一实例
+    /// </summary>
+    /// <returns></returns>
+    public static AudioManager Instance()
+    {
+        // Creates the component and its lists only on this path; an AudioManager placed in a scene
+        // by hand has no sources and throws on first use.
+        if (!_instance)
+        {
+            GameObject _types = GameObject.Find("GameManager");
+            if (_types == null)
+            {
+                _types = new GameObject("GameManager");
+            }
+            _instance = _types.AddComponent<AudioManager>();
+            _instance._musicSourceClip = _types.AddComponent<AudioSource>();
+            _instance._effectSourceClip = new System.Collections.Generic.List<EffectAudio>();
+        }
+        return _instance;
+    }
+
+    private void Awake()
+    {
+        // Every scene change stops music and effects, so each scene must start its own music.
+        SceneManager.activeSceneChanged += SceneManager_activeSceneChanged;
+    }
+
+    private void SceneManager_activeSceneChanged(Scene sc01, Scene sc02)
+    {
+        this.StopMusic();
+        this.StopAllEffect();
+    }
+
+    /// <summary>
+    /// 播放音乐
+    /// </summary>
+    /// <param name="clip"></param>
+    /// <param name="isLoop"></param>
+    public void PlayMusic(AudioClip clip, bool isLoop)
+    {
+        _musicSourceClip.clip = clip;
+        _musicSourceClip.loop = isLoop;
+        _musicSourceClip.volume = MusicVolume;
+        _musicSourceClip.mute = !MusicSwitch;
+        _musicSourceClip.Play();
+    }
+
+    /// <summary>
+    /// 播放音乐
+    /// </summary>
+    /// <param name="path"></param>
+    public void PlayMusicFromRes(string path, bool isLoop)
+    {
+        _musicSourceClip.clip = Resources.Load(path, typeof(AudioClip)) as AudioClip;
+        _musicSourceClip.loop = isLoop;
+        _musicSourceClip.volume = MusicVolume;
+        _musicSourceClip.mute = !MusicSwitch;
+        _musicSourceClip.Play();
+    }
+
+    /// <summary>
+    /// 播放音效
+    /// </summary>
+    /// <param name="path"></param>
+    public void PlayEffect(AudioClip clip, bool isLoop)
+    {
+        EffectAudio audio = new EffectAudio();
+        // Each effect gets its own AudioSource so several can overlap; Update removes it once it
+        // stops.
+        audio.source = this.gameObject.AddComponent<AudioSource>();
+        audio.source.clip = clip;
+        audio.loop = isLoop;
+        audio.source.volume = SoundVolume;
+        audio.source.loop = isLoop;
+        audio.source.mute = !SoundSwitch;
+        audio.source.Play();
+        _effectSourceClip.Add(audio);
+    }
+
+    public void PlayEffect(AudioClip clip, bool isLoop, float volume)
+    {
+        EffectAudio audio = new EffectAudio();
+        audio.source = this.gameObject.AddComponent<AudioSource>();
+        audio.source.clip = clip;
+        audio.loop = isLoop;
+        audio.source.volume = volume;
+        audio.source.loop = isLoop;
+        audio.source.mute = !SoundSwitch;
+        audio.source.Play();
+        _effectSourceClip.Add(audio);
+    }
+
+    /// <summary>
+    /// 播放音效
+    /// </summary>
+    /// <param name="path"></param>
+    public void PlayEffectFromRes(string path, bool isLoop, float volume)
+    {
+        AudioClip clip = Resources.Load(path, typeof(AudioClip)) as AudioClip;
+        EffectAudio audio = new EffectAudio();
+        // The key is the Resources path, which lets the string overloads of Pause, Resume and Stop
+        // find it; AudioClip overloads leave key null.
+        audio.key = path;
+        audio.loop = isLoop;
+        audio.source = this.gameObject.AddComponent<AudioSource>();
+        if (clip == null)
+        {
+            clip = Resources.Load(path, typeof(AudioClip)) as AudioClip;
+        }
+        audio.source.clip = clip;
+        audio.source.volume = volume;
+        audio.source.loop = isLoop;
+        audio.source.mute = !SoundSwitch;
+        audio.source.Play();
+        _effectSourceClip.Add(audio);
+    }
+
+    /// <summary>
+    /// 播放音效
+    /// </summary>
+    /// <param name="path"></param>
+    public void PlayEffectFromRes(string path, bool isLoop)
+    {
+        EffectAudio audio = new EffectAudio();
+        audio.key = path;
+        audio.loop = isLoop;
+        audio.source = this.gameObject.AddComponent<AudioSource>();
+        AudioClip clip = Resources.Load(path, typeof(AudioClip)) as AudioClip;
+        audio.source.clip = clip;
+        audio.source.volume = SoundVolume;
+        audio.source.loop = isLoop;
+        audio.source.mute = !SoundSwitch;
+        audio.source.Play();
+        _effectSourceClip.Add(audio);
+    }
+    public void PauseEffect(AudioClip clip)
+    {
+        foreach (var item in _effectSourceClip)
+        {
+            if (item.source.clip == clip)
+            {
+                item.source.Pause();
+            }
+        }
+    }
+    public void PauseEffect(string clip)
+    {
+        foreach (var item in _effectSourceClip)
+        {
+            if (item.key == clip)
+            {
+                item.source.Pause();
+            }
+        }
+    }
+    public void ResumeEffect(AudioClip clip)
+    {
+        foreach (var item in _effectSourceClip)
+        {
+            if (item.source.clip == clip)
+            {
+                item.source.UnPause();
+            }
+        }
+    }
+    public void ResumeEffect(string clip)
+    {
+        foreach (var item in _effectSourceClip)
+        {
+            if (item.key == clip)
+            {
+                item.source.UnPause();
+            }
+        }
+    }
+    public void StopEffect(string clip)
+    {
+        foreach (var item in _effectSourceClip)
+        {
+            if (item.key == clip)
+            {
+                item.source.Stop();
+            }
+        }
+    }
+    public void StopEffect(UnityEngine.AudioClip clip)
+    {
+        foreach (var item in _effectSourceClip)
+        {
+            if (item.source.clip == clip)
+            {
+                item.source.Stop();
+            }
+        }
+    }
+    /// <summary>
+    /// 停止音乐
+    /// </summary>
+    public void StopMusic()
+    {
+        if (_musicSourceClip != null)
+        {
+            _musicSourceClip.Stop();
+        }
+
+    }
+
+    /// <summary>
+    /// 停止所有的音效
+    /// </summary>
+    public void StopAllEffect()
+    {
+        if (_effectSourceClip != null)
+        {
+            foreach (var item in _effectSourceClip)
+            {
+                item.source.Stop();
+            }
+        }
+    }
+    public bool SoundSwitch
+    {
+        set
+        {
+            soundSwitch = value;
+            // Turning sound off stops running effects; turning it back on does not restart them.
+            if (value == false)
+            {
+                StopAllEffect();
+            }
+        }
+        get
+        {
+            return soundSwitch;
+        }
+    }
+
+    public bool MusicSwitch
+    {
+        set
+        {
+            musicSwitch = value;
+            _musicSourceClip.mute = !musicSwitch;
+        }
+        get
+        {
+            return musicSwitch;
+        }
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if (_effectSourceClip == null) return;
+        for (int i = 0; i < _effectSourceClip.Count; i++)
+        {
+            // Removes at most one finished effect per frame, since breaking avoids indexing past
+            // the shortened list. Paused sources also report not playing, so a paused effect is
+            // destroyed on the next frame.
+            if (!_effectSourceClip[i].source.isPlaying)
+            {
+                Destroy(_effectSourceClip[i].source);
+                _effectSourceClip.Remove(_effectSourceClip[i]);
+                break;
+            }
+        }
+    }
+}

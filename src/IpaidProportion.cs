@@ -1,0 +1,40 @@
+using UnityEngine;
+/// <summary>
+/// Shrinks the attached UI to 0.88 when the visible world area is exactly twice as wide as it is
+/// high.
+/// </summary>
+public class IpaidProportion : MonoBehaviour
+{
+    float width;
+    float height;
+    void Start()
+    {
+        SetBasicValues();
+       
+    }
+
+    void SetBasicValues()
+    {
+        //计算屏幕范围
+        Vector3 corner = Camera.main.ViewportToWorldPoint(new Vector3(1, 1, Mathf.Abs(Camera.main.transform.position.z))); //right top
+        // Despite the names, this is the minimum x, the next is the maximum x, then maximum y and
+        // minimum y.
+        float cameraMaxX = Camera.main.transform.position.x - (corner.x - Camera.main.transform.position.x);  //min X
+        float cameraMaxY = corner.x;  //max X
+        float cameraMinX = corner.y; //max Y
+        float cameraMinY = Camera.main.transform.position.y - (corner.y - Camera.main.transform.position.y); //min Y
+
+        width = cameraMaxY - cameraMaxX;
+        height = cameraMinX - cameraMinY;
+
+        //设置文本的Sale
+        var scaleHeigth = width / height;
+        // An exact float comparison, so only an aspect ratio that computes to exactly 2 matches.
+        if (scaleHeigth == 2)
+        {
+            Vector3 vector = new Vector3(0.88f, 0.88f, 0.88f);
+
+            gameObject.GetComponent<RectTransform>().localScale = vector;
+        }
+    }
+}
