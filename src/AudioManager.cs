@@ -119,7 +119,7 @@ public class AudioManager : MonoBehaviour
     /// </summary>
     /// <param name="clip"></param>
     /// <param name="isLoop"></param>
-    public void PlayMusic(AudioClip clip, bool isLoop)
+    public void PlayMusic(AudioClip clip, bool isLoop = true)
     {
         _musicSourceClip.clip = clip;
         _musicSourceClip.loop = isLoop;
@@ -145,7 +145,7 @@ public class AudioManager : MonoBehaviour
     /// 播放音效
     /// </summary>
     /// <param name="path"></param>
-    public void PlayEffect(AudioClip clip, bool isLoop)
+    public void PlayEffect(AudioClip clip, bool isLoop = false)
     {
         EffectAudio audio = new EffectAudio();
         // Each effect gets its own AudioSource so several can overlap; Update removes it once it
@@ -202,7 +202,7 @@ public class AudioManager : MonoBehaviour
     /// 播放音效
     /// </summary>
     /// <param name="path"></param>
-    public void PlayEffectFromRes(string path, bool isLoop)
+    public void PlayEffectFromRes(string path, bool isLoop = false)
     {
         EffectAudio audio = new EffectAudio();
         audio.key = path;

@@ -1,0 +1,33 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// One pay-table row, found by UIPayTable under its payPanel. Its children: "Card", an Image for
+/// the symbol (imgCard), and "Pay", a Text for the multiples (txtPay).
+/// </summary>
+public class PayInfo : MonoBehaviour
+{
+    public Image imgCard;
+    public Text txtPay;
+
+    /// <summary>
+    /// Shows the symbol and, one line each, what 3, 4, 5... of it pay; zero entries and a null
+    /// array show none.
+    /// </summary>
+    public void SetCardPay(Sprite card, int[] multiples)
+    {
+        imgCard.sprite = card;
+        txtPay.text = "";
+        if (multiples == null)
+        {
+            return;
+        }
+        for (int i = multiples.Length - 1; i >= 0; i--)
+        {
+            if (multiples[i] > 0)
+            {
+                txtPay.text += (txtPay.text.Length > 0 ? "\n" : "") + (i + 3) + " - " + multiples[i];
+            }
+        }
+    }
+}
