@@ -11,8 +11,8 @@ public class PayInfo : MonoBehaviour
     public Text txtPay;
 
     /// <summary>
-    /// Shows the symbol and, one line each, what 3, 4, 5... of it pay; zero entries and a null
-    /// array show none.
+    /// Shows the symbol and what 5, 4, 3 of it pay ("5 - 200, 4 - 50, 3 - 10"); zero entries and
+    /// a null array show none.
     /// </summary>
     public void SetCardPay(Sprite card, int[] multiples)
     {
@@ -26,7 +26,7 @@ public class PayInfo : MonoBehaviour
         {
             if (multiples[i] > 0)
             {
-                txtPay.text += (txtPay.text.Length > 0 ? "\n" : "") + (i + 3) + " - " + multiples[i];
+                txtPay.text += (txtPay.text.Length > 0 ? ", " : "") + (i + 3) + " - " + multiples[i];
             }
         }
     }
