@@ -14,7 +14,7 @@ public static class LobbyScene
         LightScript light = Kit.Img("Light", background, "lobby_light").gameObject.AddComponent<LightScript>();
         light.PlayAwake = true;
         light.MinLitgt = 0.3f;
-        GameObject stars = Kit.Img("Stars", background, "stars").gameObject;
+        GameObject stars = Kit.Img("Sparkle", background, "sparkle").gameObject;
         stars.AddComponent<Animation>();
         stars.AddComponent<Xiaoxingxing>();
 
