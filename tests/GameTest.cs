@@ -1,6 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -12,16 +16,55 @@ using Xunit;
 /// </summary>
 public abstract class GameTest : IDisposable
 {
+    /// <summary>The game's static fields as a new process has them, restored before each test.</summary>
+    private static Dictionary<FieldInfo, object> statics;
+
     protected GameTest()
     {
         CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         Engine.Reset();
-        TestTool.isNeedBonus = TestTool.isNeedBigWin = TestTool.isNeedFreeSpin = false;
-        TestTool.isNeedFiveKind = TestTool.isNeedJackpot = false;
+        RestoreStatics();
+        StoreTestHook.ApproveNextPurchase = false;
         Scenes.RegisterAll();
         SceneManager.LoadScene(0);
         Engine.Step();
+    }
+
+    private static void RestoreStatics()
+    {
+        if (statics == null)
+        {
+            statics = new Dictionary<FieldInfo, object>();
+            foreach (Type type in typeof(DataManager).Assembly.GetTypes())
+            {
+                if (type.IsGenericTypeDefinition)
+                {
+                    continue;
+                }
+                RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!field.IsLiteral && !field.IsInitOnly)
+                    {
+                        statics[field] = field.GetValue(null);
+                    }
+                }
+            }
+        }
+        foreach (KeyValuePair<FieldInfo, object> entry in statics)
+        {
+            object value = entry.Value;
+            if (value is Array array)
+            {
+                value = array.Clone();
+            }
+            else if (value is System.Collections.IList)
+            {
+                value = Activator.CreateInstance(value.GetType(), value);
+            }
+            entry.Key.SetValue(null, value);
+        }
     }
 
     /// <summary>Runs console commands, as typed at the start command.</summary>

@@ -95,6 +95,7 @@ namespace UnityEngine
             Application.ClearListeners();
             EventSystems.EventSystem.current = null;
             DG.Tweening.Core.TweenRunner.Clear();
+            ChartboostSDK.Chartboost.Clear();
             guiLabels.Clear();
             errors.Clear();
             QuitRequested = false;
@@ -170,12 +171,11 @@ namespace UnityEngine
 
         // ---- messages ----
 
-        /// <summary>A script's methods of one name: the one without parameters and the one with one.</summary>
+        /// <summary>A script's methods of one name: the one without parameters and those taking one argument (the rest optional).</summary>
         sealed class Handlers
         {
             internal MethodInfo none;
-            internal MethodInfo one;
-            internal Type oneType;
+            internal List<MethodInfo> one = new List<MethodInfo>();
         }
 
         static Handlers Methods(Type type, string name)
@@ -196,10 +196,9 @@ namespace UnityEngine
                         {
                             found.none = m;
                         }
-                        else if (ps.Length == 1 && found.one == null)
+                        else if (ps.Length > 0 && Array.TrueForAll(ps, p => p.Position == 0 || p.IsOptional))
                         {
-                            found.one = m;
-                            found.oneType = ps[0].ParameterType;
+                            found.one.Add(m);
                         }
                     }
                 }
@@ -224,7 +223,10 @@ namespace UnityEngine
         {
             result = null;
             Handlers handlers = Methods(target.GetType(), name);
-            MethodInfo method = withArg && handlers.one != null ? handlers.one : handlers.none;
+            // With an argument, the method whose parameter takes it as it is comes first; a string
+            // (the console's send) is otherwise converted to the parameter's type.
+            MethodInfo method = withArg ? handlers.one.Find(m => arg == null || m.GetParameters()[0].ParameterType.IsInstanceOfType(arg)) ?? handlers.one.Find(m => arg is string && m.GetParameters()[0].ParameterType.IsPrimitive) : null;
+            method = method ?? handlers.none;
             if (method == null)
             {
                 return false;
@@ -232,10 +234,10 @@ namespace UnityEngine
             try
             {
                 object[] args = null;
-                if (method == handlers.one)
+                if (method != handlers.none)
                 {
-                    Type type = handlers.oneType;
-                    args = new[] { arg is string s && type != typeof(string) && type != typeof(object) ? Convert.ChangeType(s, type, System.Globalization.CultureInfo.InvariantCulture) : arg };
+                    ParameterInfo[] ps = method.GetParameters();
+                    args = Array.ConvertAll(ps, p => p.Position == 0 ? (p.ParameterType.IsInstanceOfType(arg) ? arg : Convert.ChangeType(arg, p.ParameterType, System.Globalization.CultureInfo.InvariantCulture)) : p.DefaultValue);
                 }
                 result = method.Invoke(target, args);
             }
