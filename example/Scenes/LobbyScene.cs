@@ -31,6 +31,8 @@ public static class LobbyScene
         Kit.Node("PopupsStar").AddComponent<PopupsStar>();
         SoundManager sound = Kit.Node("SoundManager").AddComponent<SoundManager>();
         sound.bgSource = sound.gameObject.AddComponent<AudioSource>();
+        sound.bgSource.loop = true;
+        sound.bgSource.volume = 0.7f;
         sound.clipSource = sound.gameObject.AddComponent<AudioSource>();
         Common.BuildUnLockTip();
     }

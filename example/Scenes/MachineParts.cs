@@ -76,6 +76,7 @@ public static class MachineParts
         {
             Button box = Kit.Btn("Box" + (i + 1), boxes);
             Kit.Txt("Value", box.gameObject);
+            box.interactable = false; // the box game opens them (ResetGamePanel)
             box.onClick.AddListener(() => extra.OnBtnBox(box));
         }
         extra.sprBox = Kit.Spr("box");
