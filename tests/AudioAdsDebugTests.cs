@@ -158,20 +158,25 @@ public class AudioAdsDebugTests : GameTest
         Assert.Equal("GUI: 我被你打印出来了", gui[15].TrimEnd());
     }
 
-    [Fact]
-    public void Probe4()
+    static string TopRow()
     {
-        Do("wait 3", "click Level1", "wait 3");
-        foreach (string k in new[] { "K", "B", "G", "F", "J" })
-        {
-            Do("key " + k, "click SpinButton");
-            Console.WriteLine("RES " + k + " " + string.Join(",", MachineController.curMachine.SlotsList_Result.Select(r => r[0])));
-            for (int t = 0; t < 8; t++)
-            {
-                Do("wait 0.5");
-                Console.WriteLine("CARD1 " + string.Join(",", Enumerable.Range(1, 5).Select(n => Find<Image>("Stack" + n + "/Card1").sprite.name)));
-            }
-            Engine.Errors.Clear();
-        }
+        return string.Join(",", Enumerable.Range(1, 5).Select(n => Find<Image>("Stack" + n + "/Card1").sprite.name));
+    }
+
+    [Fact]
+    public void ForcedTopRowKeysActOnTheNextSpinOnlyAndQLogsTheStats()
+    {
+        Do("wait 3", "click Level1", "wait 3", "key G", "key K", "click SpinButton", "wait 4");
+        // Several flags: the last one checked (five of a kind) wins, and all are used up.
+        Assert.Equal("Type_J,Type_J,Type_J,Type_J,Type_J", TopRow());
+        Assert.False(TestTool.isNeedBigWin || TestTool.isNeedFiveKind);
+
+        Do("wait 4", "click SpinButton", "wait 4");
+        Assert.NotEqual("Type_J,Type_J,Type_J,Type_J,Type_J", TopRow());
+        Do("key Q");
+        Assert.StartsWith("GUI: SPIN次数：2 中奖率：0.5 回收比：", Player.Screen().TrimEnd().Split('\n').Last());
+
+        Do("key J", "click SpinButton", "wait 4");
+        Assert.Equal("Jackpot,Jackpot,Jackpot,Jackpot,Jackpot", TopRow());
     }
 }

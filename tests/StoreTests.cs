@@ -43,6 +43,7 @@ public class StoreTests : GameTest
         return null;
     }
 
+    /// <summary>Replaces today's offer states, which Time_Manager took from the real clock.</summary>
     static void SetStates(params TimeState[] states)
     {
         Time_Manager.Instance().TimeStates.Clear();
@@ -131,7 +132,7 @@ public class StoreTests : GameTest
     [Fact]
     public void TimeManagerSetsTodaysOfferStatesByWeekdayAndHour()
     {
-        DateTime now = DateTime.Now;
+        DateTime now = Time_Manager.Instance().TimeNow;
         DayOfWeek day = now.DayOfWeek;
         List<TimeState> states = Time_Manager.Instance().TimeStates;
         bool wedToFri = day >= DayOfWeek.Wednesday && day <= DayOfWeek.Friday;
@@ -155,14 +156,13 @@ public class StoreTests : GameTest
     public void FirstOfferNotBoughtIsPickedAndOnlyMarkedOffersCountAsBought()
     {
         Do("wait 3");
-        SetStates(TimeState.IsSuperDay, TimeState.IsSpecial, TimeState.IsLimiteDay, TimeState.IsWelcome,
-            TimeState.IsHotWeekend, TimeState.IsHappyHour);
+        SetStates(TimeState.IsSuperDay, TimeState.IsSpecial, TimeState.IsLimiteDay, TimeState.IsWelcome, TimeState.IsHappyHour);
         Do("send Popup CloseAllPop");
         (ProductId, long, string)[] offers =
         {
             (ProductId.mb_super_99p9, 1100000000, "Super"), (ProductId.mb_special_9p9, 15000000, "Special"),
             (ProductId.mb_limited_1p9, 1250000, "Limited"), (ProductId.mb_welcome_4p9, 3125000, "Welcome"),
-            (ProductId.mb_hotweekend_9p9, 3750000, "HotWeekend"), (ProductId.mb_hotweekend_9p9, 3750000, "HotWeekend"),
+            (ProductId.mb_happyhour_2p9, 450000, "HappyHour"), (ProductId.mb_happyhour_2p9, 450000, "HappyHour"),
         };
         foreach ((ProductId product, long paid, string shown) in offers)
         {
@@ -173,14 +173,15 @@ public class StoreTests : GameTest
             UnityIAPManager.Instance().BuyProducts(product);
             Assert.Equal(coins + paid, Data.TotalCoins);
         }
-        Assert.Equal(0, PlayerPrefs.GetInt("IBHotWeekend"));
+        Assert.Equal(0, PlayerPrefs.GetInt("IBHappyHour"));
 
         long before = Data.TotalCoins;
         StoreTestHook.ApproveNextPurchase = true;
-        UnityIAPManager.Instance().BuyProducts(ProductId.mb_happyhour_2p9);
+        UnityIAPManager.Instance().BuyProducts(ProductId.mb_hotweekend_9p9);
         StoreTestHook.ApproveNextPurchase = true;
         UnityIAPManager.Instance().BuyProducts(ProductId.mb_christmas_9p9);
-        Assert.Equal(before + 450000 + 1250000, Data.TotalCoins);
+        Assert.Equal(before + 3750000 + 1250000, Data.TotalCoins);
+        Assert.Equal(0, PlayerPrefs.GetInt("IBHotWeekend"));
         Assert.Equal(1, PlayerPrefs.GetInt("IBChristmas"));
     }
 
@@ -189,6 +190,8 @@ public class StoreTests : GameTest
     {
         Do("wait 3", "click BtnMenu", "click BtnRate");
         Assert.Contains("BtnSubmit [BtnSubmit] (button off)", Player.Screen());
+        Do("click BtnSubmit");
+        Assert.True(Shown("RateApp/LocalRateForm"));
         Do("click Star3", "click BtnSubmit");
         Assert.False(Shown("RateApp"));
 
@@ -231,10 +234,11 @@ public class StoreTests : GameTest
         long coins = Data.TotalCoins;
         Do("click BtnExtraLucky", "wait 1");
         Assert.True(Shown("ExtraLuckyPanel"));
+        Assert.Equal(coins, Data.TotalCoins);
         Assert.Equal("0", Find<Text>("TxtCurWin").text);
 
         StoreTestHook.ApproveNextPurchase = true;
-        Do("click BtnExtraLucky", "wait 1");
+        Do("click BtnExtraLucky", "wait 2");
         Assert.False(Shown("ExtraLuckyPanel"));
         Assert.Equal(stake.ToString("N0"), Find<Text>("TxtCurWin").text);
         red = panel.curLuckyCard.cardType == UILuckyCardPanel.LuckyCardType.hong

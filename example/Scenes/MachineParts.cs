@@ -44,7 +44,8 @@ public static class MachineParts
     /// "ExtraBonus" (ExtraBonus): MapTip (TxtMapTip), MapMask, MapPanel (Map1..Map10, TxtMapRate,
     /// MapAnim with MapEffect, GamePanel with TxtTotalBet, TxtMultiplay, TxtBoxWin and Boxes
     /// Box1..Box10, ResultPanel with TxtWinCredits, TxtBetCredits, BtnMapCollect), FirstMapTip
-    /// (BtnStartCollect) and ExitLevelTip (TxtExitTip, BtnExitLevel, BtnCancelExit).
+    /// (BtnStartCollect, popping in with AnimEffect) and ExitLevelTip (TxtExitTip, BtnExitLevel,
+    /// BtnCancelExit).
     /// </summary>
     public static ExtraBonus BuildExtraBonus()
     {
@@ -90,6 +91,7 @@ public static class MachineParts
 
         extra.firstMapTipPanel = Kit.Img("FirstMapTip", go, "first_map_tip").gameObject;
         Kit.Btn("BtnStartCollect", extra.firstMapTipPanel, extra.OnBtnStartCollectMap);
+        extra.firstMapTipPanel.AddComponent<AnimEffect>().type = AnimEffect.animType.scale;
         extra.exitLevelTipPanel = Kit.Img("ExitLevelTip", go, "exit_tip").gameObject;
         extra.txtExitTip = Kit.Txt("TxtExitTip", extra.exitLevelTipPanel);
         Kit.Btn("BtnExitLevel", extra.exitLevelTipPanel, extra.OnBtnExit);
@@ -183,7 +185,7 @@ public static class MachineParts
     /// <summary>
     /// "SpecialRewards" (SpecialRewardController): SpecialMask; Bonus (BonusController) with the
     /// inactive QuickBonus (QuickBonuScript: Chest00..Chest05, Reward00..Reward05, Open00..Open05);
-    /// the inactive Jackpot (JackpotAnimaScript, JackpotPost), parked off to the right.
+    /// the inactive Jackpot (JackpotAnimaScript, JackpotPost, a SoundEffect), parked off to the right.
     /// </summary>
     public static void BuildSpecialRewards(ExtraBonus extra)
     {
@@ -206,6 +208,8 @@ public static class MachineParts
         rewards.Jackpot = Kit.Img("Jackpot", go, "jackpot_panel", false).gameObject;
         rewards.Jackpot.transform.localPosition = new Vector3(1050, 0, 0);
         rewards.Jackpot.AddComponent<JackpotAnimaScript>().post = Ps("JackpotPost", rewards.Jackpot);
+        SoundEffect sound = rewards.Jackpot.AddComponent<SoundEffect>();
+        sound.clip = Resources.Load("Sound/Clip/jackpot", typeof(AudioClip)) as AudioClip;
     }
 
     /// <summary>"CardAnima" (CardAnimaController): one inactive win effect per symbol, Anim_TYPE.</summary>
@@ -216,7 +220,8 @@ public static class MachineParts
         {
             if (type != CardType.None)
             {
-                SetField(anima, "a_" + type, Kit.Img("Anim_" + type, Prefabs, "anim_" + type, false).gameObject);
+                Image effect = Kit.Img("Anim_" + type, Prefabs, "anim_" + type, false);
+                SetField(anima, "a_" + type, effect.gameObject);
             }
         }
         return anima;
