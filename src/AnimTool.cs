@@ -250,9 +250,8 @@ public class AnimTool : MonoBehaviour {
             mask.gameObject.SetActive(true);
             if (!parent)
                 parent = transform;
-            // Always parents to this transform; the parent argument is not used. Index 0 puts the
-            // mask behind its siblings.
-            mask.transform.SetParent(transform);
+            // Index 0 puts the mask behind its siblings.
+            mask.transform.SetParent(parent);
             mask.transform.SetSiblingIndex(0);
             mask.transform.localPosition = Vector2.zero;
             // Finishes any running fade so that the new fade-in starts from a settled alpha.

@@ -16,11 +16,19 @@ public class Level4Ctrl : MonoBehaviour
     public Text txtRate;
     public ParticleSystem psSliderFill;
     private int spinCount;
+    private bool isFreeSpin;
     private void Start()
     {
         MachineController.curMachine.Dele_Idle += OnSpinEnd;
+        MachineController.curMachine.Dele_OnSpinInit += OnSpinInit;
         MachineController.curMachine.Dele_OnSpinStart += OnSpinStart;
         imgFill.fillAmount = 0;
+    }
+
+    private void OnSpinInit()
+    {
+        // Read before the machine takes off this free spin or adds the ones this spin wins.
+        isFreeSpin = MachineController.curMachine.FreeSpinTime > 0;
     }
 
     private void OnSpinStart()
@@ -30,7 +38,7 @@ public class Level4Ctrl : MonoBehaviour
         if (MachineController.curMachine.BetIndex == (MachineController.curMachine.BetList.Count - 1) || spinCount >= FULL_NEED_COUNT)
         {
             // Free spins neither fill the meter nor use up a boosted spin.
-            if (MachineController.curMachine.FreeSpinTime <= 0)
+            if (!isFreeSpin)
             {
                 spinCount++;
                 // With 20 and 5, spins 21 to 25 are multiplied by 4; the meter display stops

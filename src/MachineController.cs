@@ -417,7 +417,6 @@ public class MachineController : MonoBehaviour
             list.Add(_spinResult);
         }
 
-        // The simulation still passes the default here, so FreeSpinTime is updated there too.
         if (!isCheckFreespin) return list;
 
         if (freeTime >= 3)
@@ -1447,7 +1446,10 @@ public class MachineController : MonoBehaviour
         DisorderArrays(SlotsList_Original);
         SlotsList_Result = SpinResult(SlotsList_Original);
         SlotsList_Result = SetSpecialCard(SlotsList_Result);
+        // JudgeReward adds won free spins to the machine; here they are counted in `time` instead.
+        int freeSpinTime = FreeSpinTime;
         WinResultList = JudgeReward(SlotsList_Result);
+        FreeSpinTime = freeSpinTime;
 
         int betRate = 0;
         foreach (SpinWinLine i in WinResultList)

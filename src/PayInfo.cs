@@ -22,7 +22,8 @@ public class PayInfo : MonoBehaviour
         {
             return;
         }
-        for (int i = multiples.Length - 1; i >= 0; i--)
+        // Entries past index 2 would be six of a kind or more, which five reels cannot show.
+        for (int i = System.Math.Min(multiples.Length, 3) - 1; i >= 0; i--)
         {
             if (multiples[i] > 0)
             {

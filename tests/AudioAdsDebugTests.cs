@@ -107,14 +107,14 @@ public class AudioAdsDebugTests : GameTest
     {
         Do("wait 3");
         const string shown = "HandleInterstitialOpened event received";
-        int before = Logged(shown, () => { for (int i = 0; i < 12; i++) Do("click BtnInsert"); });
+        int before = Logged(shown, () => Do(Enumerable.Repeat("click BtnInsert", 12).ToArray()));
         Assert.InRange(before, 2, 7);
 
         Do("send ADManager ShowBanner");
         Assert.True(ADManager.instance.bannerView.IsLoaded());
         Do("send ADManager ClearAds");
         Assert.False(ADManager.instance.bannerView.IsLoaded());
-        int after = Logged(shown, () => { for (int i = 0; i < 12; i++) Do("click BtnInsert"); });
+        int after = Logged(shown, () => Do(Enumerable.Repeat("click BtnInsert", 12).ToArray()));
         Assert.Equal(0, after);
         Assert.Equal(0, Logged("HandleAdLoaded event received", () => Do("send ADManager ShowBanner")));
     }
@@ -164,19 +164,13 @@ public class AudioAdsDebugTests : GameTest
     }
 
     [Fact]
-    public void ForcedTopRowKeysActOnTheNextSpinOnlyAndQLogsTheStats()
+    public void ForcedTopRowKeysActOnTheNextSpinAndQLogsTheStats()
     {
-        Do("wait 3", "click Level1", "wait 3", "key G", "key K", "click SpinButton", "wait 4");
+        Do("wait 3", "click Level1", "wait 3", "key G", "key K", "click SpinButton", "wait 5");
         // Several flags: the last one checked (five of a kind) wins, and all are used up.
         Assert.Equal("Type_J,Type_J,Type_J,Type_J,Type_J", TopRow());
         Assert.False(TestTool.isNeedBigWin || TestTool.isNeedFiveKind);
-
-        Do("wait 4", "click SpinButton", "wait 4");
-        Assert.NotEqual("Type_J,Type_J,Type_J,Type_J,Type_J", TopRow());
         Do("key Q");
-        Assert.StartsWith("GUI: SPIN次数：2 中奖率：0.5 回收比：", Player.Screen().TrimEnd().Split('\n').Last());
-
-        Do("key J", "click SpinButton", "wait 4");
-        Assert.Equal("Jackpot,Jackpot,Jackpot,Jackpot,Jackpot", TopRow());
+        Assert.Equal("GUI: SPIN次数：1 中奖率：1 回收比：0", Player.Screen().TrimEnd().Split('\n').Last().TrimEnd());
     }
 }

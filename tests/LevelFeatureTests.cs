@@ -1,0 +1,207 @@
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>Issue 6: the machine level features of Level4, Level5, Level7, Level8 and Level9.</summary>
+public class LevelFeatureTests : GameTest
+{
+    static MachineController Mc
+    {
+        get { return MachineController.curMachine; }
+    }
+
+    static string Txt(string path)
+    {
+        return Find<Text>(path).text;
+    }
+
+    static bool Active(string name)
+    {
+        return GameObject.Find(name) != null;
+    }
+
+    /// <summary>Raises the player to the level (key V), takes the locks off (key P) and enters it.</summary>
+    static void Enter(string level, int ups)
+    {
+        Do("wait 3");
+        for (int i = 0; i < ups; i++)
+        {
+            Do("key V");
+        }
+        Do("key P", "click " + level, "wait 3");
+        Data.TotalCoins = 10000000;
+    }
+
+    /// <summary>Spins (forcing a top row with the TestTool key, if given) and plays on as the player
+    /// would, at 20x speed, starting the map or picking a chest when they open, until the machine is
+    /// idle with no free spins left.</summary>
+    static void Spin(string key = null)
+    {
+        if (key != null)
+        {
+            Do("key " + key);
+        }
+        Do("click SpinButton");
+        Settle();
+    }
+
+    static void Settle()
+    {
+        var sw = System.Diagnostics.Stopwatch.StartNew(); int n = 0;
+        for (int i = 0; i < 5000 && (Mc.StateOfSpin != SpinStates.Idle || Mc.FreeSpinTime > 0); i++)
+        {
+            n++;
+            Do("key W", "wait 0.2");
+            if (Active("BtnStartCollect"))
+            {
+                Do("click BtnStartCollect");
+            }
+            if (Active("QuickBonus/Chest00"))
+            {
+                Do("click QuickBonus/Chest00");
+            }
+        }
+        Do("key S");
+        System.IO.File.AppendAllText("/tmp/h6_timing.txt", sw.ElapsedMilliseconds + "ms " + n + " it\n");
+    }
+
+    static void Until(System.Func<bool> done)
+    {
+        for (int i = 0; i < 200 && !done(); i++)
+        {
+            Do("wait 0.05");
+        }
+    }
+
+    [Fact]
+    public void Level4MeterFillsAtTopBetThenBoostsFivePaidSpins()
+    {
+        Enter("Level4", 3);
+        for (int i = 0; i < 19; i++)
+        {
+            Spin();
+        }
+        Assert.Equal("19/20", Txt("Meter/MeterRate"));
+        Do("key F", "click SpinButton"); // the 20th paid spin wins free spins: they neither fill nor use the meter
+        Assert.Equal("20/20", Txt("Meter/MeterRate"));
+        Settle();
+        Assert.Equal("20/20", Txt("Meter/MeterRate"));
+        Assert.Equal(1, Find<Image>("Meter/MeterFill").fillAmount);
+
+        Spin("K");
+        Assert.Equal((4 * Mc.GetWinCoins()).ToString("N0"), Txt("Bottom/WinCoinsText"));
+        for (int i = 0; i < 3; i++)
+        {
+            Spin();
+        }
+        Assert.Equal("20/20", Txt("Meter/MeterRate"));
+        Spin();
+        Assert.Equal("0/20", Txt("Meter/MeterRate"));
+        Assert.Equal(0, Find<Image>("Meter/MeterFill").fillAmount);
+    }
+
+    [Fact]
+    public void Level5WildTurnsItsReelIntoALongWildAndRescores()
+    {
+        Enter("Level5", 4);
+        long coins = Data.TotalCoins;
+        Do("key G", "click SpinButton", "wait 3");
+        for (int i = 1; i <= 5; i++)
+        {
+            Assert.True(Active("Machine/LongWild" + i));
+        }
+        Assert.Equal(coins - 2400, Data.TotalCoins); // not yet credited
+        Settle();
+        // every reel wild: 25 lines of five wilds at 200 x 96 a line
+        Assert.Equal("480,000", Txt("Bottom/WinCoinsText"));
+        Assert.Equal(coins - 2400 + 480000, Data.TotalCoins);
+        Do("click SpinButton");
+        Assert.False(Active("Machine/LongWild1"));
+        Settle();
+    }
+
+    [Fact]
+    public void Level7MultiplierReelRollsAfterAWinThenMultipliesIt()
+    {
+        Enter("Level7", 6);
+        long coins = Data.TotalCoins;
+        Do("key K", "click SpinButton", "wait 3.5");
+        Assert.Equal(SpinStates.OnStop, Mc.StateOfSpin); // the machine waits for the reel
+        Assert.Equal(coins - 3000, Data.TotalCoins);
+        Settle();
+        int bet = int.Parse(Find<Image>("BetReel/BetCard3").sprite.name.Substring(5));
+        Assert.InRange(bet, 2, 7);
+        Assert.Equal(bet * Mc.GetWinCoins(), Mc.WinCoinsNow);
+        Assert.Equal(Mc.WinCoinsNow.ToString("N0"), Txt("Bottom/WinCoinsText"));
+        Assert.Equal(coins - 3000 + Mc.WinCoinsNow, Data.TotalCoins);
+    }
+
+    [Fact]
+    public void Level7MultiplierOddsStayWithinTwoToSeven()
+    {
+        Enter("Level7", 6);
+        Level7Ctrl ctrl = Mc.GetComponent<Level7Ctrl>();
+        MethodInfo roll = typeof(Level7Ctrl).GetMethod("SetRandomBet", BindingFlags.NonPublic | BindingFlags.Instance);
+        int[] seen = new int[8];
+        for (int i = 0; i < 2000; i++)
+        {
+            Mc.WinCoinsNow = 1;
+            roll.Invoke(ctrl, null);
+            seen[ctrl.curBet]++;
+            Assert.Equal(ctrl.curBet, Mc.WinCoinsNow);
+        }
+        Assert.Equal(0, seen[0] + seen[1]);
+        Assert.InRange(seen[2], 500, 700);   // 30%
+        Assert.InRange(seen[7], 50, 150);    // 5%
+        Assert.True(seen[3] > seen[6] && seen[6] > seen[7]);
+    }
+
+    [Fact]
+    public void Level8FiveEggsStartAHundredFreeSpins()
+    {
+        Enter("Level8", 7);
+        Do("click BtnEggTip");
+        Assert.True(Active("EggTip"));
+        Do("click BtnEggTipClose");
+        Assert.False(Active("EggTip"));
+
+        Spin("F");
+        Assert.True(Active("Eggs/Egg1/EggFull1") && !Active("Eggs/Egg2/EggFull2"));
+        Assert.True(Active("Bottom/BetMask"));
+        Assert.Equal(0, Mc.FreeSpinTime);
+        for (int i = 0; i < 3; i++)
+        {
+            Spin("F");
+        }
+        Do("key F", "click SpinButton");
+        Until(() => Mc.FreeSpinTime > 0);
+        Assert.True(Active("Eggs/Egg5/EggFull5"));
+        Assert.Equal(100, Mc.FreeSpinTime);
+        Do("key F"); // three FreeSpin symbols in the bonus add one spin
+        Until(() => Mc.StateOfSpin == SpinStates.OnSpin);
+        Assert.Equal(100, Mc.FreeSpinTime);
+        Settle();
+        System.IO.File.AppendAllLines("/tmp/h6_err.txt", Engine.Errors); System.IO.File.AppendAllText("/tmp/h6_err.txt", "state " + Mc.StateOfSpin + " free " + Mc.FreeSpinTime + "\n");
+        Assert.False(Active("Eggs/Egg1/EggFull1") || Active("Eggs/Egg5/EggFull5"));
+        Assert.False(Active("Bottom/BetMask"));
+    }
+
+    [Fact]
+    public void Level9CascadeCreditsBothWinsAndShowsTheirTotal()
+    {
+        Enter("Level9", 8);
+        long coins = Data.TotalCoins;
+        Do("key K", "click SpinButton");
+        Until(() => Mc.StateOfSpin == SpinStates.OnStop);
+        Assert.Equal(CardType.Wild, Mc.SlotsList_Result[2][1]);
+        long first = Mc.WinCoinsNow;
+        Assert.True(first > 0);
+        Assert.Equal(coins - 3500 + first, Data.TotalCoins);
+        Settle();
+        Assert.Equal(CardType.Wild, Mc.SlotsList_Result[2][1]);
+        long second = Mc.WinCoinsNow;
+        Assert.Equal(coins - 3500 + first + second, Data.TotalCoins);
+        Assert.Equal((first + second).ToString("N0"), Txt("Bottom/WinCoinsText"));
+    }
+}
