@@ -34,7 +34,7 @@ public class LevelFeatureTests : GameTest
     }
 
     /// <summary>Spins (forcing a top row with the TestTool key, if given) and plays on as the player
-    /// would, at 20x speed, starting the map or picking a chest when they open, until the machine is
+    /// would, at 10x speed, starting the map or picking a chest when they open, until the machine is
     /// idle with no free spins left.</summary>
     static void Spin(string key = null)
     {
@@ -52,7 +52,8 @@ public class LevelFeatureTests : GameTest
         for (int i = 0; i < 5000 && (Mc.StateOfSpin != SpinStates.Idle || Mc.FreeSpinTime > 0); i++)
         {
             n++;
-            Do("key W", "wait 0.2");
+            Time.timeScale = 10; // not key W's 20x: a 0.2 s tween would end before its Start
+            Do("wait 0.2");
             if (Active("BtnStartCollect"))
             {
                 Do("click BtnStartCollect");
@@ -62,7 +63,7 @@ public class LevelFeatureTests : GameTest
                 Do("click QuickBonus/Chest00");
             }
         }
-        Do("key S");
+        Time.timeScale = 1;
         System.IO.File.AppendAllText("/tmp/h6_timing.txt", sw.ElapsedMilliseconds + "ms " + n + " it\n");
     }
 
@@ -160,6 +161,7 @@ public class LevelFeatureTests : GameTest
     [Fact]
     public void Level8FiveEggsStartAHundredFreeSpins()
     {
+        System.AppDomain.CurrentDomain.FirstChanceException += (o, e) => { if (e.Exception is System.NullReferenceException) System.IO.File.AppendAllText("/tmp/h6_err.txt", e.Exception.StackTrace + "\n----\n"); };
         Enter("Level8", 7);
         Do("click BtnEggTip");
         Assert.True(Active("EggTip"));

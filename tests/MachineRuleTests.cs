@@ -136,10 +136,10 @@ public class MachineRuleTests : GameTest
             MachineController.totalCost = 1000000000;
             MachineController.totalWin = (long)(payBack * MachineController.totalCost);
             Do("click SpinButton");
-            Console.WriteLine("CASE " + level + " " + payBack + " " + MC.payBack + " " + string.Join(",", MC.SlotsList_Result.ConvertAll(r => string.Join("/", r))));
             for (int i = 0; i < 5; i++)
             {
-                Assert.Equal(kept, Array.TrueForAll(MC.SlotsList_Result[i], t => t == reels[i]));
+                bool strippable = reels[i] == (i <= 1 ? W : CardType.FreeSpin);
+                Assert.Equal(kept || !strippable, Array.TrueForAll(MC.SlotsList_Result[i], t => t == reels[i]));
             }
             Do("wait 8");
             Assert.Equal(SpinStates.Idle, MC.StateOfSpin);
@@ -150,6 +150,12 @@ public class MachineRuleTests : GameTest
     [Fact]
     public void AddExpStopsAtTheTopLevelAndThePiggyBankAtItsCap()
     {
+        Data.PiggyBankCoins = Data.PiggyBankMax - 5;
+        Do("click SpinButton");
+        Assert.Equal(Data.PiggyBankMax, Data.PiggyBankCoins);
+        Data.PiggyBankCoins = 1200000;
+        Assert.Equal(1000000, Data.PiggyBankCoins);
+
         Data.PlayerLevel = 119;
         Data.AddExp(Data.ExpToLevelUp * 3);
         Assert.Equal(120, Data.PlayerLevel);
@@ -157,12 +163,6 @@ public class MachineRuleTests : GameTest
         Data.AddExp(1000);
         Assert.Equal(120, Data.PlayerLevel);
         Assert.Equal(Data.ExpToLevelUp, Data.PlayerExp);
-
-        Data.PiggyBankCoins = Data.PiggyBankMax - 5;
-        Do("click SpinButton");
-        Assert.Equal(Data.PiggyBankMax, Data.PiggyBankCoins);
-        Data.PiggyBankCoins = 1200000;
-        Assert.Equal(1000000, Data.PiggyBankCoins);
     }
 
     [Fact]

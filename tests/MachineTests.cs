@@ -47,6 +47,26 @@ public class MachineTests : GameTest
         }
     }
 
+    /// <summary>Runs frames, failing if two cards of a reel ever come near each other: none runs through another.</summary>
+    static void RunWithoutCrossing(float seconds)
+    {
+        for (int f = 0; f < seconds * 60; f++)
+        {
+            Engine.Step();
+            for (int i = 0; i < 5; i++)
+            {
+                List<GameObject> cards = Stack(i).CardsList;
+                foreach (GameObject a in cards)
+                {
+                    foreach (GameObject b in cards)
+                    {
+                        Assert.True(a == b || Math.Abs(a.transform.localPosition.y - b.transform.localPosition.y) > 60);
+                    }
+                }
+            }
+        }
+    }
+
     static bool Active(string name)
     {
         return GameObject.Find(name) != null;
@@ -66,7 +86,7 @@ public class MachineTests : GameTest
         Assert.False(Stack(0).CanAnima);
         Assert.True(Stack(4).CanAnima);
 
-        Do("wait 2.5");
+        RunWithoutCrossing(2.5f);
         AssertLanded();
         Assert.Equal("680", Find<Text>("Bottom/WinCoinsText").text);
         LineRenderer line = Find<LinesController>("Lines").GetComponentsInChildren<LineRenderer>()[0];
@@ -102,7 +122,7 @@ public class MachineTests : GameTest
         {
             Assert.False(Stack(i).CanAnima);
         }
-        Do("wait 0.75");
+        RunWithoutCrossing(0.75f);
         AssertLanded();
         Do("wait 3");
         Assert.Equal(SpinStates.Idle, MC.StateOfSpin);

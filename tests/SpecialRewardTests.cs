@@ -45,16 +45,30 @@ public class SpecialRewardTests : GameTest
         Assert.True(done());
     }
 
+    /// <summary>Enters Level1 with each reel's strip one symbol (no line wins) and no scroll unless
+    /// asked, so spins are known.</summary>
     static void Level1()
     {
         Do("wait 3", "click Level1", "wait 3");
+        CardsTypeSetting setting = MC.GetComponent<CardsTypeSetting>();
+        CardType[][] strips = { setting.Stack_01, setting.Stack_02, setting.Stack_03, setting.Stack_04, setting.Stack_05 };
+        CardType[] noWin = { CardType.Type_A, CardType.Type_K, CardType.Type_Q, CardType.Type_J, CardType.Type_10 };
+        for (int i = 0; i < 5; i++)
+        {
+            Array.Fill(strips[i], noWin[i]);
+        }
+        scroll = false;
+        MC.Dele_OnSpinInit += () => setting.perCent_Scroll = scroll ? 100 : 0;
     }
 
-    /// <summary>A spin whose draw lands a Scroll (the chance AroundStart sets for each spin).</summary>
+    static bool scroll;
+
+    /// <summary>A spin whose draw lands a Scroll.</summary>
     static void ScrollSpin()
     {
-        MC.GetComponent<CardsTypeSetting>().perCent_Scroll = 100;
+        scroll = true;
         Do("click SpinButton");
+        scroll = false;
         Until(() => Active("FirstMapTip") || Active("Boxes/Box1") && Find<Button>("Boxes/Box1").interactable || Idle());
     }
 
@@ -75,6 +89,11 @@ public class SpecialRewardTests : GameTest
     static string Red(Suit s)
     {
         return s == Suit.hong || s == Suit.fang ? "BtnRed" : "BtnBlack";
+    }
+
+    static string WrongColour()
+    {
+        return Red(Lucky.curLuckyCard.cardType) == "BtnRed" ? "BtnBlack" : "BtnRed";
     }
 
     static string Guess(string button)
@@ -181,7 +200,7 @@ public class SpecialRewardTests : GameTest
         Level1();
         Do("click BtnMenu", "click BtnLobby", "wait 1");
         Assert.Equal("LobbyScene", SceneManager.GetActiveScene().name);
-        Do("click Level1", "wait 3");
+        Level1();
         FirstPiece();
         Do("click BtnMenu", "click BtnLobby", "wait 1");
         Assert.Equal("You will lose 1/10 treasure\nmap fragments you have\ncollected.", Txt("TxtExitTip"));
@@ -229,13 +248,13 @@ public class SpecialRewardTests : GameTest
         Do("click BtnExtraLucky", "wait 1.5");
         Assert.False(Active("ExtraLuckyPanel"));
         Assert.Equal(win.ToString("N0"), Txt("TxtCurWin"));
-        Assert.Equal("closed", Guess(Red(Lucky.curLuckyCard.cardType) == "BtnRed" ? "BtnBlack" : "BtnRed"));
+        Assert.Equal("closed", Guess(WrongColour()));
         Assert.Equal(coins, Data.TotalCoins);
 
         win = Win("G");
         coins = Data.TotalCoins - win;
         Do("click BtnLuckyCard", "wait 0.6");
-        Guess(Red(Lucky.curLuckyCard.cardType) == "BtnRed" ? "BtnBlack" : "BtnRed");
+        Guess(WrongColour());
         Do("click BtnExtraCancel", "wait 0.5");
         Assert.False(Active("UILuckyCardPanel"));
         Assert.Equal(coins, Data.TotalCoins);
@@ -262,6 +281,7 @@ public class SpecialRewardTests : GameTest
         Level1();
         Do("click SpinButton");
         Until(Idle);
+        Assert.Equal(0, MC.WinCoinsNow);
         Assert.False(Active("QuickBonus") || Active("SpecialRewards/Jackpot") || Active("FirstMapTip"));
         Do("key B", "click SpinButton", "wait 0.5");
         MC.WinResultList.Add(new SpinWinLine(CardType.Jackpot, 3)); // as JudgeReward adds three Jackpots
