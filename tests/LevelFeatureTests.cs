@@ -33,9 +33,8 @@ public class LevelFeatureTests : GameTest
         Data.TotalCoins = 10000000;
     }
 
-    /// <summary>Spins (forcing a top row with the TestTool key, if given) and plays on as the player
-    /// would, at 10x speed, starting the map or picking a chest when they open, until the machine is
-    /// idle with no free spins left.</summary>
+    /// <summary>Spins (forcing a top row with the TestTool key, if given) and plays on until the
+    /// machine is idle with no free spins left.</summary>
     static void Spin(string key = null)
     {
         if (key != null)
@@ -48,12 +47,17 @@ public class LevelFeatureTests : GameTest
 
     static void Settle()
     {
-        var sw = System.Diagnostics.Stopwatch.StartNew(); int n = 0;
-        for (int i = 0; i < 5000 && (Mc.StateOfSpin != SpinStates.Idle || Mc.FreeSpinTime > 0); i++)
+        Until(() => Mc.StateOfSpin == SpinStates.Idle && Mc.FreeSpinTime == 0);
+    }
+
+    /// <summary>Plays on at 10x speed (not key W's 20x: a 0.2 s tween would end before its Start),
+    /// starting the map or picking a chest when they open, until done.</summary>
+    static void Until(System.Func<bool> done)
+    {
+        for (int i = 0; i < 20000 && !done(); i++)
         {
-            n++;
-            Time.timeScale = 10; // not key W's 20x: a 0.2 s tween would end before its Start
-            Do("wait 0.2");
+            Time.timeScale = 10;
+            Do("wait 0.05");
             if (Active("BtnStartCollect"))
             {
                 Do("click BtnStartCollect");
@@ -64,15 +68,6 @@ public class LevelFeatureTests : GameTest
             }
         }
         Time.timeScale = 1;
-        System.IO.File.AppendAllText("/tmp/h6_timing.txt", sw.ElapsedMilliseconds + "ms " + n + " it\n");
-    }
-
-    static void Until(System.Func<bool> done)
-    {
-        for (int i = 0; i < 200 && !done(); i++)
-        {
-            Do("wait 0.05");
-        }
     }
 
     [Fact]
@@ -90,14 +85,17 @@ public class LevelFeatureTests : GameTest
         Assert.Equal("20/20", Txt("Meter/MeterRate"));
         Assert.Equal(1, Find<Image>("Meter/MeterFill").fillAmount);
 
-        Spin("K");
+        Do("key K", "click SpinButton");
+        Until(() => Mc.StateOfSpin == SpinStates.OnProcessing);
         Assert.Equal((4 * Mc.GetWinCoins()).ToString("N0"), Txt("Bottom/WinCoinsText"));
+        Settle();
         for (int i = 0; i < 3; i++)
         {
             Spin();
         }
         Assert.Equal("20/20", Txt("Meter/MeterRate"));
         Spin();
+        Do("wait 1.2");
         Assert.Equal("0/20", Txt("Meter/MeterRate"));
         Assert.Equal(0, Find<Image>("Meter/MeterFill").fillAmount);
     }
@@ -113,10 +111,11 @@ public class LevelFeatureTests : GameTest
             Assert.True(Active("Machine/LongWild" + i));
         }
         Assert.Equal(coins - 2400, Data.TotalCoins); // not yet credited
-        Settle();
+        Until(() => Mc.StateOfSpin == SpinStates.OnProcessing);
         // every reel wild: 25 lines of five wilds at 200 x 96 a line
         Assert.Equal("480,000", Txt("Bottom/WinCoinsText"));
         Assert.Equal(coins - 2400 + 480000, Data.TotalCoins);
+        Settle();
         Do("click SpinButton");
         Assert.False(Active("Machine/LongWild1"));
         Settle();
@@ -130,7 +129,7 @@ public class LevelFeatureTests : GameTest
         Do("key K", "click SpinButton", "wait 3.5");
         Assert.Equal(SpinStates.OnStop, Mc.StateOfSpin); // the machine waits for the reel
         Assert.Equal(coins - 3000, Data.TotalCoins);
-        Settle();
+        Until(() => Mc.StateOfSpin == SpinStates.OnProcessing);
         int bet = int.Parse(Find<Image>("BetReel/BetCard3").sprite.name.Substring(5));
         Assert.InRange(bet, 2, 7);
         Assert.Equal(bet * Mc.GetWinCoins(), Mc.WinCoinsNow);
@@ -161,7 +160,6 @@ public class LevelFeatureTests : GameTest
     [Fact]
     public void Level8FiveEggsStartAHundredFreeSpins()
     {
-        System.AppDomain.CurrentDomain.FirstChanceException += (o, e) => { if (e.Exception is System.NullReferenceException) System.IO.File.AppendAllText("/tmp/h6_err.txt", e.Exception.StackTrace + "\n----\n"); };
         Enter("Level8", 7);
         Do("click BtnEggTip");
         Assert.True(Active("EggTip"));
@@ -170,6 +168,7 @@ public class LevelFeatureTests : GameTest
 
         Spin("F");
         Assert.True(Active("Eggs/Egg1/EggFull1") && !Active("Eggs/Egg2/EggFull2"));
+        Assert.Equal(1, Find<Image>("Eggs/Egg1").color.a); // faded in
         Assert.True(Active("Bottom/BetMask"));
         Assert.Equal(0, Mc.FreeSpinTime);
         for (int i = 0; i < 3; i++)
@@ -184,7 +183,6 @@ public class LevelFeatureTests : GameTest
         Until(() => Mc.StateOfSpin == SpinStates.OnSpin);
         Assert.Equal(100, Mc.FreeSpinTime);
         Settle();
-        System.IO.File.AppendAllLines("/tmp/h6_err.txt", Engine.Errors); System.IO.File.AppendAllText("/tmp/h6_err.txt", "state " + Mc.StateOfSpin + " free " + Mc.FreeSpinTime + "\n");
         Assert.False(Active("Eggs/Egg1/EggFull1") || Active("Eggs/Egg5/EggFull5"));
         Assert.False(Active("Bottom/BetMask"));
     }
@@ -200,10 +198,11 @@ public class LevelFeatureTests : GameTest
         long first = Mc.WinCoinsNow;
         Assert.True(first > 0);
         Assert.Equal(coins - 3500 + first, Data.TotalCoins);
-        Settle();
+        Until(() => Mc.StateOfSpin == SpinStates.OnProcessing);
         Assert.Equal(CardType.Wild, Mc.SlotsList_Result[2][1]);
         long second = Mc.WinCoinsNow;
         Assert.Equal(coins - 3500 + first + second, Data.TotalCoins);
+        Do("wait 0.2");
         Assert.Equal((first + second).ToString("N0"), Txt("Bottom/WinCoinsText"));
     }
 }
