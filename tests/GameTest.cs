@@ -83,6 +83,16 @@ public abstract class GameTest : IDisposable
         return go.GetComponent<T>();
     }
 
+    protected static bool Active(string path)
+    {
+        return GameObject.Find(path) != null;
+    }
+
+    protected static string Txt(string path)
+    {
+        return Find<UnityEngine.UI.Text>(path).text;
+    }
+
     protected static DataManager Data
     {
         get { return DataManager.Instance(); }

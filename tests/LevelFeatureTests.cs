@@ -11,16 +11,6 @@ public class LevelFeatureTests : GameTest
         get { return MachineController.curMachine; }
     }
 
-    static string Txt(string path)
-    {
-        return Find<Text>(path).text;
-    }
-
-    static bool Active(string name)
-    {
-        return GameObject.Find(name) != null;
-    }
-
     /// <summary>Raises the player to the level (key V), takes the locks off (key P) and enters it.</summary>
     static void Enter(string level, int ups)
     {

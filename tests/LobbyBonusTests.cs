@@ -8,19 +8,9 @@ using Xunit;
 /// <summary>Issue 7: the lobby's daily bonus, time bonus and prize wheel.</summary>
 public class LobbyBonusTests : GameTest
 {
-    static string Txt(string path)
-    {
-        return Find<Text>(path).text;
-    }
-
     static int Num(string path)
     {
         return int.Parse(Txt(path), NumberStyles.AllowThousands, CultureInfo.InvariantCulture);
-    }
-
-    static bool Active(string name)
-    {
-        return GameObject.Find(name) != null;
     }
 
     /// <summary>The saved time bonus: at step, due 5 s ago (or due in the given seconds).</summary>

@@ -67,11 +67,6 @@ public class MachineTests : GameTest
         }
     }
 
-    static bool Active(string name)
-    {
-        return GameObject.Find(name) != null;
-    }
-
     [Fact]
     public void SpinTakesTheBetLandsLeftToRightAndCreditsTheWinOnce()
     {

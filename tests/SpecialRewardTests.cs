@@ -20,16 +20,6 @@ public class SpecialRewardTests : GameTest
         get { return UILuckyCardPanel.instance; }
     }
 
-    static bool Active(string path)
-    {
-        return GameObject.Find(path) != null;
-    }
-
-    static string Txt(string path)
-    {
-        return Find<Text>(path).text;
-    }
-
     static bool Idle()
     {
         return MC.StateOfSpin == SpinStates.Idle;

@@ -8,11 +8,6 @@ using Xunit;
 /// <summary>Issue 3: the start command, entering a machine, the menus, back to the lobby, a restart.</summary>
 public class StartTests : GameTest
 {
-    static bool Active(string name)
-    {
-        return GameObject.Find(name) != null;
-    }
-
     [Fact]
     public void StartPassesTheLoadingScreenToTheLobbyOfANewPlayer()
     {

@@ -9,18 +9,13 @@ using Xunit;
 /// <summary>Shop, piggy bank, offers and rating, against the unpaid store; only a test approves a purchase.</summary>
 public class StoreTests : GameTest
 {
-    static bool Shown(string path)
-    {
-        return GameObject.Find(path) != null;
-    }
-
     /// <summary>The offer popups now showing.</summary>
     static List<string> Offers()
     {
         List<string> shown = new List<string>();
         foreach (KindofPopups kind in Enum.GetValues(typeof(KindofPopups)))
         {
-            if (Shown("Popup/" + kind))
+            if (Active("Popup/" + kind))
             {
                 shown.Add(kind.ToString());
             }
@@ -54,7 +49,7 @@ public class StoreTests : GameTest
     public void ShopPackIsDeclinedUnpaidAndPaysItsCoinsWhenApproved()
     {
         Do("wait 3", "click BtnShop");
-        Assert.True(Shown("Top/ShopUI"));
+        Assert.True(Active("Top/ShopUI"));
         long coins = Data.TotalCoins;
         Do("click mb_coin1");
         Assert.Equal(coins, Data.TotalCoins);
@@ -64,17 +59,17 @@ public class StoreTests : GameTest
         for (int i = 0; i < paid.Length; i++)
         {
             Do("send Popup Riqiqi");
-            Assert.True(Shown("Popup/Christmas"));
+            Assert.True(Active("Popup/Christmas"));
             coins = Data.TotalCoins;
             StoreTestHook.ApproveNextPurchase = true;
             Do("click mb_coin" + (i + 1));
             Assert.Equal(coins + paid[i], Data.TotalCoins);
-            Assert.True(Shown("AnimTool/CoinParent/Coin"));
+            Assert.True(Active("AnimTool/CoinParent/Coin"));
             Assert.Empty(Offers());
         }
         Do("click BtnShopClose");
-        Assert.False(Shown("Top/ShopUI"));
-        Assert.False(Shown("Top/UTMask"));
+        Assert.False(Active("Top/ShopUI"));
+        Assert.False(Active("Top/UTMask"));
     }
 
     [Fact]
@@ -87,7 +82,7 @@ public class StoreTests : GameTest
         int row = 0;
         for (int i = 1; i <= 40; i++)
         {
-            row += Shown("PiggyCoin" + i) ? 1 : 0;
+            row += Active("PiggyCoin" + i) ? 1 : 0;
         }
         Assert.Equal(20, row);
         long coins = Data.TotalCoins;
@@ -101,7 +96,7 @@ public class StoreTests : GameTest
         Assert.Equal(0, Data.PiggyBankCoins);
         Assert.Equal("0", Find<Text>("SaveCoinsNow").text);
         Do("click BtnPiggyClose");
-        Assert.False(Shown("Top/PiggyUI"));
+        Assert.False(Active("Top/PiggyUI"));
     }
 
     [Fact]
@@ -111,16 +106,16 @@ public class StoreTests : GameTest
         SetStates(TimeState.IsSpecial, TimeState.IsHappyHour);
         Assert.Equal("Special", LobbyUntilOffer());
         Assert.StartsWith("00:23:59:", Find<Text>("Popup/Special/Time").text);
-        Assert.True(Shown("Popup/PopupMask"));
+        Assert.True(Active("Popup/PopupMask"));
         Do("click Popup/Special/btnCommonClose");
         Assert.Empty(Offers());
-        Assert.False(Shown("Popup/PopupMask"));
+        Assert.False(Active("Popup/PopupMask"));
 
         Assert.Equal("Special", LobbyUntilOffer());
         long coins = Data.TotalCoins;
         Do("click Popup/Special/btnCommonBuy");
         Assert.Equal(coins, Data.TotalCoins);
-        Assert.True(Shown("Popup/Special"));
+        Assert.True(Active("Popup/Special"));
         StoreTestHook.ApproveNextPurchase = true;
         Do("click Popup/Special/btnCommonBuy");
         Assert.Equal(coins + 15000000, Data.TotalCoins);
@@ -191,23 +186,23 @@ public class StoreTests : GameTest
         Do("wait 3", "click BtnMenu", "click BtnRate");
         Assert.Contains("BtnSubmit [BtnSubmit] (button off)", Player.Screen());
         Do("click BtnSubmit");
-        Assert.True(Shown("RateApp/LocalRateForm"));
+        Assert.True(Active("RateApp/LocalRateForm"));
         Do("click Star3", "click BtnSubmit");
-        Assert.False(Shown("RateApp"));
+        Assert.False(Active("RateApp"));
 
         Do("click BtnRate", "click BtnNoThanks");
-        Assert.False(Shown("RateApp"));
+        Assert.False(Active("RateApp"));
 
         Do("click BtnRate", "click Star4", "click BtnSubmit", "click BtnDecline");
-        Assert.False(Shown("RateApp"));
+        Assert.False(Active("RateApp"));
         Assert.Equal(0, PlayerPrefs.GetInt("IsRated"));
 
         Do("click BtnRate", "click Star5", "click BtnSubmit");
-        Assert.True(Shown("RateApp/SubForm"));
+        Assert.True(Active("RateApp/SubForm"));
         List<string> log = new List<string>();
         Application.logMessageReceived += (text, trace, type) => log.Add(text);
         Do("click BtnRateGooglePlay");
-        Assert.False(Shown("RateApp"));
+        Assert.False(Active("RateApp"));
         Assert.Equal(1, PlayerPrefs.GetInt("IsRated"));
         Assert.Contains("OpenURL market://details?id=com.examplegames.slots", log);
         Assert.Contains(log, line => line.EndsWith("startActivity(android.content.Intent)"));
@@ -219,7 +214,7 @@ public class StoreTests : GameTest
         Do("wait 3");
         Data.PlayerLevel = 20;
         Do("click Level1", "wait 4");
-        for (int i = 0; i < 20 && (!Shown("BtnLuckyCard") || MachineController.curMachine.WinCoinsNow < 10000); i++)
+        for (int i = 0; i < 20 && (!Active("BtnLuckyCard") || MachineController.curMachine.WinCoinsNow < 10000); i++)
         {
             Do("click SpinButton", "wait 6");
         }
@@ -233,18 +228,18 @@ public class StoreTests : GameTest
         Assert.Equal("0", Find<Text>("TxtCurWin").text);
         long coins = Data.TotalCoins;
         Do("click BtnExtraLucky", "wait 1");
-        Assert.True(Shown("ExtraLuckyPanel"));
+        Assert.True(Active("ExtraLuckyPanel"));
         Assert.Equal(coins, Data.TotalCoins);
         Assert.Equal("0", Find<Text>("TxtCurWin").text);
 
         StoreTestHook.ApproveNextPurchase = true;
         Do("click BtnExtraLucky", "wait 2");
-        Assert.False(Shown("ExtraLuckyPanel"));
+        Assert.False(Active("ExtraLuckyPanel"));
         Assert.Equal(stake.ToString("N0"), Find<Text>("TxtCurWin").text);
         red = panel.curLuckyCard.cardType == UILuckyCardPanel.LuckyCardType.hong
             || panel.curLuckyCard.cardType == UILuckyCardPanel.LuckyCardType.fang;
         Do(red ? "click BtnRed" : "click BtnBlack", "wait 2", "click BtnLuckyCollect", "wait 1");
         Assert.Equal(coins + 2 * stake, Data.TotalCoins);
-        Assert.False(Shown("UILuckyCardPanel"));
+        Assert.False(Active("UILuckyCardPanel"));
     }
 }
