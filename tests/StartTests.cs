@@ -63,10 +63,10 @@ public class StartTests : GameTest
         string file = Path.Combine(Path.GetTempPath(), "h37_restart_" + Guid.NewGuid() + ".txt");
         Engine.PrefsFile = file;
         Do("wait 3", "key V", "click Level1", "wait 3", "click SpinButton", "wait 6");
-        string[] before = { Find<Text>("Top/TotalCoinsView").text, Find<Text>("Top/LevelView").text };
-        float bar = Find<Image>("Top/LevelProgress").fillAmount;
-        Assert.NotEqual("70,000", before[0]);
-        Assert.True(bar > 0);
+        // What was saved (the texts may still be counting up a win).
+        long coins = Data.TotalCoins;
+        int exp = Data.PlayerExp;
+        Assert.True(exp > 0);
         Assert.Empty(Engine.Errors);
 
         Engine.Reset();
@@ -76,8 +76,9 @@ public class StartTests : GameTest
         Engine.Step();
         Do("wait 3");
         File.Delete(file);
-        Assert.Equal(before, new[] { Find<Text>("Top/TotalCoinsView").text, Find<Text>("Top/LevelView").text });
-        Assert.Equal(bar, Find<Image>("Top/LevelProgress").fillAmount, 3);
+        Assert.Equal(coins.ToString("N0"), Txt("Top/TotalCoinsView"));
+        Assert.Equal("2", Txt("Top/LevelView"));
+        Assert.Equal((float)exp / Data.ExpToLevelUp, Find<Image>("Top/LevelProgress").fillAmount, 3);
     }
 
     [Fact]
