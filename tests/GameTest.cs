@@ -93,6 +93,19 @@ public abstract class GameTest : IDisposable
         return Find<UnityEngine.UI.Text>(path).text;
     }
 
+    /// <summary>Enters Level1 and fills each reel's strip with one symbol, with no scroll, so spins are known.</summary>
+    protected static void EnterRigged(params CardType[] reels)
+    {
+        Do("wait 3", "click Level1", "wait 3");
+        CardsTypeSetting setting = MachineController.curMachine.GetComponent<CardsTypeSetting>();
+        CardType[][] strips = { setting.Stack_01, setting.Stack_02, setting.Stack_03, setting.Stack_04, setting.Stack_05 };
+        for (int i = 0; i < 5; i++)
+        {
+            Array.Fill(strips[i], reels[i]);
+        }
+        MachineController.curMachine.Dele_OnSpinInit += () => setting.perCent_Scroll = 0;
+    }
+
     protected static DataManager Data
     {
         get { return DataManager.Instance(); }

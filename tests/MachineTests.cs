@@ -14,19 +14,6 @@ public class MachineTests : GameTest
         get { return MachineController.curMachine; }
     }
 
-    /// <summary>Enters Level1 and fills each reel's strip with one symbol, with no scroll, so spins are known.</summary>
-    static void EnterRigged(params CardType[] reels)
-    {
-        Do("wait 3", "click Level1", "wait 3");
-        CardsTypeSetting setting = MC.GetComponent<CardsTypeSetting>();
-        CardType[][] strips = { setting.Stack_01, setting.Stack_02, setting.Stack_03, setting.Stack_04, setting.Stack_05 };
-        for (int i = 0; i < 5; i++)
-        {
-            Array.Fill(strips[i], reels[i]);
-        }
-        MC.Dele_OnSpinInit += () => setting.perCent_Scroll = 0;
-    }
-
     static StackScript Stack(int i)
     {
         return Find<StackScript>("Stack" + (i + 1));

@@ -39,14 +39,8 @@ public class SpecialRewardTests : GameTest
     /// asked, so spins are known.</summary>
     static void Level1()
     {
-        Do("wait 3", "click Level1", "wait 3");
+        EnterRigged(CardType.Type_A, CardType.Type_K, CardType.Type_Q, CardType.Type_J, CardType.Type_10);
         CardsTypeSetting setting = MC.GetComponent<CardsTypeSetting>();
-        CardType[][] strips = { setting.Stack_01, setting.Stack_02, setting.Stack_03, setting.Stack_04, setting.Stack_05 };
-        CardType[] noWin = { CardType.Type_A, CardType.Type_K, CardType.Type_Q, CardType.Type_J, CardType.Type_10 };
-        for (int i = 0; i < 5; i++)
-        {
-            Array.Fill(strips[i], noWin[i]);
-        }
         scroll = false;
         MC.Dele_OnSpinInit += () => setting.perCent_Scroll = scroll ? 100 : 0;
     }

@@ -211,13 +211,10 @@ public class StoreTests : GameTest
     [Fact]
     public void LuckyCardRetryIsDeclinedUnpaidAndWhenApprovedBringsBackTheStake()
     {
-        Do("wait 3");
-        Data.PlayerLevel = 20;
-        Do("click Level1", "wait 4");
-        for (int i = 0; i < 20 && (!Active("BtnLuckyCard") || MachineController.curMachine.WinCoinsNow < 10000); i++)
-        {
-            Do("click SpinButton", "wait 6");
-        }
+        // Every line five Type_J: a win of 10 x the 1700 bet.
+        EnterRigged(CardType.Type_J, CardType.Type_J, CardType.Type_J, CardType.Type_J, CardType.Type_J);
+        Do("click SpinButton", "wait 10");
+        Assert.True(Active("BtnLuckyCard") && MachineController.curMachine.WinCoinsNow >= 10000);
         long stake = MachineController.curMachine.WinCoinsNow;
         Do("click BtnLuckyCard", "wait 1");
         UILuckyCardPanel panel = UILuckyCardPanel.instance;
