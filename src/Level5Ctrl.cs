@@ -30,7 +30,7 @@ public class Level5Ctrl : MonoBehaviour, IAllCardStop
 
             // Rewards and win coins are recomputed because CheckWild has overwritten
             // SlotsList_Result.
-            MachineController.curMachine.WinResultList = MachineController.curMachine.JudgeReward(MachineController.curMachine.SlotsList_Result);
+            MachineController.curMachine.WinResultList = MachineController.curMachine.JudgeReward(MachineController.curMachine.SlotsList_Result, false);
             MachineController.curMachine.WinCoinsNow = MachineController.curMachine.GetWinCoins();
 
             MachineController.curMachine.LineController.SetLines();

@@ -86,7 +86,7 @@ public class Level9Ctrl : MonoBehaviour, ISetSpinStartAnim, ISetResult
                                 // The centre cell stays wild after cards are replaced, matching
                                 // SetResult.
                                 MachineController.curMachine.SlotsList_Result[2][1] = CardType.Wild;
-                                MachineController.curMachine.WinResultList = MachineController.curMachine.JudgeReward(MachineController.curMachine.SlotsList_Result);
+                                MachineController.curMachine.WinResultList = MachineController.curMachine.JudgeReward(MachineController.curMachine.SlotsList_Result, false);
                                 MachineController.curMachine.WinCoinsNow = MachineController.curMachine.GetWinCoins();
 
                                 MachineController.curMachine.LineController.SetLines();

@@ -53,6 +53,9 @@ public class MachineController : MonoBehaviour
     public int BetCoinsNow = 0;
     [HideInInspector]
     public int BetIndex = 0;
+    // A level-up from a spin's own stake moves the bet to the new top when that spin ends.
+    private bool isInsertCoins = false;
+    private bool isLevelUp = false;
     //获得的金币数
     [HideInInspector]
     public long WinCoinsNow = 0;
@@ -532,7 +535,9 @@ public class MachineController : MonoBehaviour
     private void InsertCoins()
     {
         //setexppoints:更新经验条
+        isInsertCoins = true;
         DataManager.Instance().AddExp(BetCoinsNow);
+        isInsertCoins = false;
         //更新本局开始前的玩家总金币数
         DataManager.Instance().TotalCoins -= BetCoinsNow;
         DataManager.Instance().PiggyBankCoins += BetCoinsNow / 100;
@@ -782,6 +787,11 @@ public class MachineController : MonoBehaviour
                     Dele_Idle();
                 Logger("Idle");
                 _spinStates = SpinStates.Idle;
+                if (isLevelUp)
+                {
+                    isLevelUp = false;
+                    UpdateBetValue();
+                }
 
                 // Chains the next spin 0.2 s after returning to Idle. This is the only path for
                 // auto and free spins.
@@ -932,7 +942,8 @@ public class MachineController : MonoBehaviour
     {
         // Level N unlocks a list of bet options. Levels 1 to 20 are fixed (4 options at level 1,
         // one more per level up to 20 options), and higher levels add the first PlayerLevel
-        // entries of BetsArray, skipping duplicates. This also runs on every level-up.
+        // entries of BetsArray, skipping duplicates. This also runs on every level-up, after the spin
+        // when the spin's stake gave it.
         int bet = 0;
         switch (DataManager.Instance().PlayerLevel)
         {
@@ -1593,12 +1604,20 @@ public class MachineController : MonoBehaviour
     private void EventHandle()
     {
         Dele_OnSpinStart += UITop.SetExpView;
-        DataManager.Instance().Dele_PlayerLevelUp += this.UpdateBetValue;
+        DataManager.Instance().Dele_PlayerLevelUp += this.OnPlayerLevelUp;
         Dele_Processing += UILuckyCardPanel.instance.OnProcessing;
         Dele_OnSpinStart += UILuckyCardPanel.instance.OnSpinStart;
 
         Dele_MachineInit += ExtraBonus.instance.OnMachineInit;
         Dele_OnSpinStart += ExtraBonus.instance.AroundStart;
+    }
+
+    private void OnPlayerLevelUp()
+    {
+        if (isInsertCoins)
+            isLevelUp = true;
+        else
+            UpdateBetValue();
     }
 
     private void OnDestroy()
@@ -1609,7 +1628,7 @@ public class MachineController : MonoBehaviour
             return;
         }
         Dele_Processing -= UITop.SetExpView;
-        DataManager.Instance().Dele_PlayerLevelUp -= this.UpdateBetValue;
+        DataManager.Instance().Dele_PlayerLevelUp -= this.OnPlayerLevelUp;
         Dele_Processing -= UILuckyCardPanel.instance.OnProcessing;
         Dele_OnSpinStart -= UILuckyCardPanel.instance.OnSpinStart;
     }

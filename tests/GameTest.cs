@@ -93,10 +93,16 @@ public abstract class GameTest : IDisposable
         return Find<UnityEngine.UI.Text>(path).text;
     }
 
-    /// <summary>Enters Level1 and fills each reel's strip with one symbol, with no scroll, so spins are known.</summary>
+    /// <summary>Enters Level1 and rigs its reels, so spins are known.</summary>
     protected static void EnterRigged(params CardType[] reels)
     {
         Do("wait 3", "click Level1", "wait 3");
+        Rig(reels);
+    }
+
+    /// <summary>Fills each reel strip of the machine with one symbol, with no scroll.</summary>
+    protected static void Rig(params CardType[] reels)
+    {
         CardsTypeSetting setting = MachineController.curMachine.GetComponent<CardsTypeSetting>();
         CardType[][] strips = { setting.Stack_01, setting.Stack_02, setting.Stack_03, setting.Stack_04, setting.Stack_05 };
         for (int i = 0; i < 5; i++)

@@ -109,6 +109,15 @@ public class LevelFeatureTests : GameTest
         Do("click SpinButton");
         Assert.False(Active("Machine/LongWild1"));
         Settle();
+
+        // five FreeSpin symbols and a wild reel: the rescore pays the lines, the spins count once
+        Rig(CardType.Type_10, CardType.Type_10, CardType.Type_10, CardType.Type_10, CardType.Wild);
+        coins = Data.TotalCoins;
+        Do("key F", "click SpinButton");
+        Until(() => Mc.StateOfSpin == SpinStates.OnProcessing);
+        Assert.True(Active("Machine/LongWild5"));
+        Assert.Equal("15", Txt("Bottom/FreeSpinBadge/FreeSpinView"));
+        Assert.Equal(coins - 2400 + 6912, Data.TotalCoins);
     }
 
     [Fact]
@@ -194,5 +203,17 @@ public class LevelFeatureTests : GameTest
         Assert.Equal(coins - 3500 + first + second, Data.TotalCoins);
         Do("wait 0.2");
         Assert.Equal((first + second).ToString("N0"), Txt("Bottom/WinCoinsText"));
+        Settle();
+
+        // five FreeSpin symbols on a winning board: the cascade's rescore counts the spins once
+        Rig(CardType.Type_10, CardType.Type_10, CardType.Type_10, CardType.Type_10, CardType.Type_10);
+        coins = Data.TotalCoins;
+        Do("key F", "click SpinButton");
+        Until(() => Mc.StateOfSpin == SpinStates.OnStop);
+        first = Mc.WinCoinsNow;
+        Assert.True(first > 0);
+        Until(() => Mc.StateOfSpin == SpinStates.OnProcessing);
+        Assert.Equal("15", Txt("Bottom/FreeSpinBadge/FreeSpinView"));
+        Assert.Equal(coins - 3500 + first + Mc.WinCoinsNow, Data.TotalCoins);
     }
 }

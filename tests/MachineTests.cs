@@ -199,20 +199,28 @@ public class MachineTests : GameTest
         Do("wait 3");
         Data.PlayerLevel = 3;
         Data.PlayerExp = 5000;
-        Do("click Level1", "wait 3");
+        EnterRigged(NoWin);
         Assert.Equal("2000", Find<Text>("Bottom/BetCoinsText").text);
         Transform tip = Find<UnLockLevel>("UnLockLevel").transform;
         float parked = tip.position.y;
 
-        Do("click SpinButton", "wait 1");
+        Do("key K", "click SpinButton", "wait 1");
         Assert.Equal("4", Find<Text>("Top/LevelView").text);
         Assert.Equal(0.175f, Find<Image>("Top/LevelProgress").fillAmount, 3);
-        Assert.Equal("2200", Find<Text>("Bottom/BetCoinsText").text);
-        Assert.Equal(7, MC.BetList.Count);
+        // the spin is staked at the bet it was pressed at
+        Assert.Equal("2000", Find<Text>("Bottom/BetCoinsText").text);
+        Assert.Equal(70000 - 2000, Data.TotalCoins);
+        Assert.Equal(20, Data.PiggyBankCoins);
         Assert.Equal("icon_Level4", Find<Image>("UnLockLevel/Icon").sprite.name);
         Assert.Equal(parked - 4, tip.position.y, 3);
         Do("wait 5");
         Assert.Equal(parked, tip.position.y, 3);
+
+        Do("wait 10");
+        Assert.Equal(SpinStates.Idle, MC.StateOfSpin);
+        Assert.Equal(70000 - 2000 + 800, Data.TotalCoins); // five J paid at 2000
+        Assert.Equal("2200", Find<Text>("Bottom/BetCoinsText").text);
+        Assert.Equal(7, MC.BetList.Count);
     }
 
     [Fact]
@@ -269,7 +277,10 @@ public class MachineTests : GameTest
         Application.logMessageReceived += (text, trace, type) => logs.Add(text);
         Do("key T", "wait 1", "key T");
         Assert.Equal(new[] { "正在测试返还率...", "稍等..." }, logs);
-        Do("wait 20");
+        for (int i = 0; i < 60 && logs.Count < 5; i++)
+        {
+            Do("wait 1"); // 1000 spins a frame apart, and the free spins they win
+        }
         Assert.StartsWith("标准差为：", logs[2]);
         Assert.StartsWith("中奖率为：", logs[3]);
         Assert.StartsWith("返还率为：", logs[4]);

@@ -276,7 +276,7 @@ public class SpecialRewardTests : GameTest
         Assert.False(Active("QuickBonus"));
         long coins = Data.TotalCoins;
         Until(Idle);
-        Assert.Equal(coins + 10 * MC.BetCoinsNow, Data.TotalCoins);
+        Assert.Equal(coins + 10 * 1700, Data.TotalCoins); // at the bet of the spin, which levelled up
         Assert.False(Active("FirstMapTip") || Active("SpecialMask"));
     }
 
