@@ -942,8 +942,8 @@ public class MachineController : MonoBehaviour
     {
         // Level N unlocks a list of bet options. Levels 1 to 20 are fixed (4 options at level 1,
         // one more per level up to 20 options), and higher levels add the first PlayerLevel
-        // entries of BetsArray, skipping duplicates. This also runs on every level-up, after the spin
-        // when the spin's stake gave it.
+        // entries of BetsArray, skipping duplicates. This also runs on every level-up; one that a
+        // spin's stake gives waits until that spin ends.
         int bet = 0;
         switch (DataManager.Instance().PlayerLevel)
         {
