@@ -80,6 +80,12 @@ public class ADManager : MonoBehaviour
 
     private void EventInit() { }
 
+    private void OnDestroy()
+    {
+        ChartboostSDK.Chartboost.didCacheRewardedVideo -= OnChartboostRewardVideoLoaded;
+        ChartboostSDK.Chartboost.didCompleteRewardedVideo -= OnRewardUser;
+    }
+
     /// <summary>
     /// 激励视频缓存完成回调
     /// </summary>

@@ -70,7 +70,7 @@ public class AnimEffect : MonoBehaviour
     {
         StopCoroutine("PlayAnim");
         // Jumps any running tween to its end so that nothing keeps animating while disabled. A
-        // looping scale still reaches its OnComplete and queues the next step.
+        // looping scale reaches its OnComplete, which queues no next step while disabled.
         transform.DOComplete();
     }
 
@@ -115,17 +115,18 @@ public class AnimEffect : MonoBehaviour
 
     /// <summary>
     /// Scales to endScaleRate. With isLoop set, it scales back to startScaleRate and calls itself
-    /// again, which ping-pongs with no end.
+    /// again, which ping-pongs until the object is disabled.
     /// </summary>
     void DoScale()
     {
         transform.DOScale(Vector3.one * endScaleRate, duringTime).SetEase(myEase).OnComplete(() =>
         {
-            if (isLoop)
+            if (isLoop && isActiveAndEnabled)
             {
                 transform.DOScale(Vector3.one * startScaleRate, duringTime).SetEase(Ease.Unset).OnComplete(() =>
                 {
-                    DoScale();
+                    if (isActiveAndEnabled)
+                        DoScale();
                 });
             }
         });

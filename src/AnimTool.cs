@@ -247,6 +247,9 @@ public class AnimTool : MonoBehaviour {
     {
         if(isTrue)
         {
+            // Finishes any running fade first, so that a fade-out's callback can't hide the mask
+            // shown here and the new fade-in starts from a settled alpha.
+            mask.DOComplete();
             mask.gameObject.SetActive(true);
             if (!parent)
                 parent = transform;
@@ -254,8 +257,6 @@ public class AnimTool : MonoBehaviour {
             mask.transform.SetParent(parent);
             mask.transform.SetSiblingIndex(0);
             mask.transform.localPosition = Vector2.zero;
-            // Finishes any running fade so that the new fade-in starts from a settled alpha.
-            mask.DOComplete();
             mask.DOFade(0.8f, 0.5f);
         }
         else

@@ -31,10 +31,12 @@ public class AudioManager : MonoBehaviour
 
     private bool musicSwitch = true;
 
-    private struct EffectAudio
+    private class EffectAudio
     {
         public string key;
         public bool loop;
+        // A paused source reports not playing; this keeps Update from removing it.
+        public bool paused;
         public AudioSource source;
     }
 
@@ -47,14 +49,10 @@ public class AudioManager : MonoBehaviour
         {
             _soundVolume = value;
 
-            // Changing the effect volume also overrides the music volume, while _musicVolume keeps
-            // its old value.
             foreach (var item in _effectSourceClip)
             {
                 item.source.volume = value;
             }
-
-            _musicSourceClip.volume = value;
         }
 
         get
@@ -223,6 +221,7 @@ public class AudioManager : MonoBehaviour
             if (item.source.clip == clip)
             {
                 item.source.Pause();
+                item.paused = true;
             }
         }
     }
@@ -233,6 +232,7 @@ public class AudioManager : MonoBehaviour
             if (item.key == clip)
             {
                 item.source.Pause();
+                item.paused = true;
             }
         }
     }
@@ -243,6 +243,7 @@ public class AudioManager : MonoBehaviour
             if (item.source.clip == clip)
             {
                 item.source.UnPause();
+                item.paused = false;
             }
         }
     }
@@ -253,6 +254,7 @@ public class AudioManager : MonoBehaviour
             if (item.key == clip)
             {
                 item.source.UnPause();
+                item.paused = false;
             }
         }
     }
@@ -263,6 +265,7 @@ public class AudioManager : MonoBehaviour
             if (item.key == clip)
             {
                 item.source.Stop();
+                item.paused = false;
             }
         }
     }
@@ -273,6 +276,7 @@ public class AudioManager : MonoBehaviour
             if (item.source.clip == clip)
             {
                 item.source.Stop();
+                item.paused = false;
             }
         }
     }
@@ -298,6 +302,7 @@ public class AudioManager : MonoBehaviour
             foreach (var item in _effectSourceClip)
             {
                 item.source.Stop();
+                item.paused = false;
             }
         }
     }
@@ -338,9 +343,8 @@ public class AudioManager : MonoBehaviour
         for (int i = 0; i < _effectSourceClip.Count; i++)
         {
             // Removes at most one finished effect per frame, since breaking avoids indexing past
-            // the shortened list. Paused sources also report not playing, so a paused effect is
-            // destroyed on the next frame.
-            if (!_effectSourceClip[i].source.isPlaying)
+            // the shortened list. Paused effects stay until resumed or stopped.
+            if (!_effectSourceClip[i].source.isPlaying && !_effectSourceClip[i].paused)
             {
                 Destroy(_effectSourceClip[i].source);
                 _effectSourceClip.Remove(_effectSourceClip[i]);

@@ -85,7 +85,7 @@ public class CardScript : MonoBehaviour
         {
             // Moves down _oriIndex cells at 1.2 times the step time, ending on the card's home row
             // slowed down.
-            temp.Append(transform.DOLocalMoveY(-_oneHeight, 1f / _animaSpeed * 1.2f)).SetRelative(true);
+            temp.Append(transform.DOLocalMoveY(-_oneHeight, 1f / _animaSpeed * 1.2f).SetRelative(true));
         }
         temp.OnComplete(() =>
         {

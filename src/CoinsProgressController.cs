@@ -45,17 +45,20 @@ public class CoinsProgressController : MonoBehaviour
         MoveCoin.gameObject.SetActive(true);
 
         SaveCoinsNow.text = DataManager.Instance().PiggyBankCoins.ToString("N0");
-        StartCoroutine(MoveTheCoins(_coinsNum));
+        // Started by name so that StopCoroutine("MoveTheCoins") can stop it.
+        StartCoroutine("MoveTheCoins", _coinsNum);
     }
 
     IEnumerator MoveTheCoins(int num)
     {
         for (int i = 0; i < num; i++)
         {
+            // A per-iteration copy, so the callback keeps this step's index.
+            int index = i;
             // Each step moves 11 units right starting at -183, matching the 0.12 s wait.
             MoveCoin.transform.DOLocalMoveX(11 * i - 183, 0.12f).OnComplete(() =>
             {
-                ShowACoin(i);
+                ShowACoin(index);
             });
             yield return new WaitForSeconds(0.12f);
         }
@@ -91,6 +94,6 @@ public class CoinsProgressController : MonoBehaviour
 
     void OnDisable()
     {
-        StopCoroutine(MoveTheCoins(_coinsNum));
+        StopCoroutine("MoveTheCoins");
     }
 }

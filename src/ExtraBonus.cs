@@ -81,7 +81,8 @@ public class ExtraBonus : MonoBehaviour
    
     public void OnMachineInit()
     {
-        mapPanel.SetActive(true);
+        // A new machine starts with the map hidden; an active panel would block the scroll chance.
+        mapPanel.SetActive(false);
         mapCount = 0;
         isNeedShowMap = false;
         mc = MachineController.curMachine;

@@ -29,8 +29,8 @@ public class IpaidProportion : MonoBehaviour
 
         //设置文本的Sale
         var scaleHeigth = width / height;
-        // An exact float comparison, so only an aspect ratio that computes to exactly 2 matches.
-        if (scaleHeigth == 2)
+        // Approximately, since the camera maths leaves a rounding error on a 2:1 screen.
+        if (Mathf.Approximately(scaleHeigth, 2))
         {
             Vector3 vector = new Vector3(0.88f, 0.88f, 0.88f);
 

@@ -68,7 +68,8 @@ public class Level8Ctrl : MonoBehaviour, IGetFreeSpin, IAllCardStop, ISetResult
 
     public void GetFreeSpin()
     {
-        if (MachineController.curMachine.FreeSpinTime > 0)
+        // The bonus lasts while five eggs are held, its last spin too (free spins already 0).
+        if (MachineController.curMachine.FreeSpinTime > 0 || curEgg == 5)
         {
             // During the bonus a free-spin symbol adds one spin instead of an egg.
             MachineController.curMachine.FreeSpinTime++;

@@ -23,13 +23,15 @@ public class Level9Ctrl : MonoBehaviour, ISetSpinStartAnim, ISetResult
             for (int j = 0; j < MachineController.curMachine.AllCardsList[i].Count; j++)
             {
                 RectTransform transCard = MachineController.curMachine.AllCardsList[i][j].GetComponent<RectTransform>();
+                // A per-iteration copy, so the drop-in callback keeps this reel's delay.
+                int reel = i;
                 // Each card falls off the bottom, gets its real image, then drops in from 125
                 // above into its slot; each reel starts 0.1 s after the last.
                 transCard.DOAnchorPosY(-375 - transCard.GetSiblingIndex() * 125, 0.8f).SetDelay(i * 0.1f).OnComplete(() =>
                 {
                     transCard.GetComponent<CardScript>().SetRealCardImage();
                     transCard.anchoredPosition = new Vector2(0, 125);
-                    transCard.DOAnchorPosY(125 - transCard.GetSiblingIndex() * 125, 0.8f).SetDelay(i * 0.1f).OnComplete(() =>
+                    transCard.DOAnchorPosY(125 - transCard.GetSiblingIndex() * 125, 0.8f).SetDelay(reel * 0.1f).OnComplete(() =>
                     {
                         // Only the last card of the last reel starts evaluation, so AllCardStop
                         // runs once per spin.

@@ -6,10 +6,14 @@ public class LevelItemAnim : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         animator = GetComponent<Animator>();
-        // Subscribes without ever unsubscribing, so the machine keeps a reference to this object
-        // after it is destroyed.
         MachineController.curMachine.Dele_OnSpinStart += SpinStart;
         MachineController.curMachine.Dele_Processing += SpinEnd;
+    }
+
+    void OnDestroy()
+    {
+        MachineController.curMachine.Dele_OnSpinStart -= SpinStart;
+        MachineController.curMachine.Dele_Processing -= SpinEnd;
     }
 
     void SpinStart()

@@ -57,6 +57,8 @@ public class LightScript : MonoBehaviour {
         if (act)
         {
             _canBlinkStop = true;
+            // Ends a fade chain still running, so only one drives the alpha.
+            image.DOKill();
             Blink();
         }
         else

@@ -425,7 +425,8 @@ public class MachineController : MonoBehaviour
         if (freeTime >= 3)
         {
             //超级免费转动分支
-            if (GetComponent<IGetFreeSpin>() != null)
+            // The payback test's simulated spins (isFinishTest false) leave the component alone.
+            if (GetComponent<IGetFreeSpin>() != null && isFinishTest)
             {
                 // When a component implements IGetFreeSpin, it handles the trigger, and no
                 // FreeSpin entry is added to the list.

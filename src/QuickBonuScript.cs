@@ -4,8 +4,8 @@ using UnityEngine.UI;
 using DG.Tweening;
 
 /// <summary>
-/// Six chests. Chest i pays (i+1) x bet x Multiple; with a bet of 100 the payouts run from 100 to
-/// 600.
+/// Six chests paying 1 to 6 x bet x Multiple, dealt to the chests in a new order each time the
+/// panel opens; with a bet of 100 the payouts run from 100 to 600.
 /// </summary>
 public class QuickBonuScript : MonoBehaviour
 {
@@ -18,6 +18,8 @@ public class QuickBonuScript : MonoBehaviour
     public Text Reward00, Reward01, Reward02, Reward03, Reward04, Reward05;
     public Image iamg00, iamg01, iamg02, iamg03, iamg04, iamg05;
     private int Multiple = 1;
+    // Orders[i] + 1 is the multiple dealt to chest i.
+    private int[] Orders = { 0, 1, 2, 3, 4, 5 };
 
     private void Awake()
     {
@@ -48,7 +50,7 @@ public class QuickBonuScript : MonoBehaviour
             Transform chest = Chests[i].transform;
             // A per-iteration copy, so each closure keeps its own index instead of the final i.
             int p = i;
-            Chests[i].onClick.AddListener(delegate () { GetReward(p, chest); });
+            Chests[i].onClick.AddListener(delegate () { GetReward(Orders[p], chest); });
         }
     }
 
@@ -70,13 +72,12 @@ public class QuickBonuScript : MonoBehaviour
         System.Random rnd = new System.Random();
         byte[] keys = new byte[6];
         rnd.NextBytes(keys);
-        // This reorders only the Chests array. Each button keeps the index captured in InitChests,
-        // and the reward texts stay filled by position.
-        Array.Sort(keys, Chests);
+        // Deals the multiples to the chests; each chest's reward text shows what it pays.
+        Array.Sort(keys, Orders);
 
         for (int i = 0; i < Chests.Length; i++)
         {
-            Rewards[i].text = ((i + 1) * MC.BetCoinsNow * Multiple).ToValue();
+            Rewards[i].text = ((Orders[i] + 1) * MC.BetCoinsNow * Multiple).ToValue();
         }
     }
 

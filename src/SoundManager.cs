@@ -35,6 +35,8 @@ public class SoundManager : MonoBehaviour
     {
         // Skips the fade when the same track is requested again.
         if (bgSource.clip == clip) return;
+        // A fade still running is stopped, so only one fade drives the volume.
+        StopCoroutine("DampPlayBg");
         StartCoroutine("DampPlayBg", clip);
     }
 
@@ -42,6 +44,7 @@ public class SoundManager : MonoBehaviour
     {
         if (bgSource.clip && bgSource.clip.name == clipName) return;
         var clip = (AudioClip)Resources.Load("Sound/Bgm/" + clipName);
+        StopCoroutine("DampPlayBg");
         StartCoroutine("DampPlayBg", clip);
     }
 

@@ -56,6 +56,11 @@ public class TestTool : MonoBehaviour , IDragHandler
         frames = 0;
     }
 
+    private void OnDestroy()
+    {
+        Application.logMessageReceived -= WriteUnityLog;
+    }
+
     public void OpenMenu()
     {
     }

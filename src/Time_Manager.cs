@@ -61,8 +61,7 @@ public class Time_Manager : MonoBehaviour
         Logger("数据为" + lastTime.ToString());
         Logger("新时间为" + _timeNow.ToString());
 
-        // Only day and month are compared, so the same date in another year also counts as today.
-        if (_timeNow.Day == lastTime.Day && _timeNow.Month == lastTime.Month && !_timeStates.Contains(TimeState.IsNewDay))
+        if (_timeNow.Date == lastTime.Date && !_timeStates.Contains(TimeState.IsNewDay))
         {
             _timeStates.Add(TimeState.IsToday);       //仅此一天--连续几天今天都是
         }

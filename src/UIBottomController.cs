@@ -134,7 +134,8 @@ public class UIBottomController : MonoBehaviour
 
     private void OnDestroy()
     {
-        MC.Dele_Processing -= SetWinCoins;
+        MC.Dele_OnSpinStart -= ResetWinCoinText;
+        MC.Dele_OnSpinWinAnim -= SetWinCoins;
         MC.Dele_UpdateBetValue -= ShowBetValue;
         MC.Dele_Processing -= ShowFreeSpinTime;
     }

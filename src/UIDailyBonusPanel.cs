@@ -43,9 +43,10 @@ public class UIDailyBonusPanel : MonoBehaviour
         int a=DateTime.Now.DayOfYear;//两个数 为 当前从1月1号 为基准 过了多少天
         int c = PlayerPrefs.GetInt("lastBonusDay", a - 2);
         curBonusLevel = PlayerPrefs.GetInt("curBonusLevel", 0);
-        if (c > 360 && a == 1)
+        // A later day than today was stored last year: count today on from last year's days.
+        if (c > a)
         {
-            a = c + 1;
+            a += DateTime.IsLeapYear(DateTime.Now.Year - 1) ? 366 : 365;
         }
         if (a - c > 1)
         {

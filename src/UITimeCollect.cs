@@ -78,6 +78,11 @@ public class UITimeCollect : MonoBehaviour
 
         TimeSpan timespan = DateTime.Now.TimeOfDay;
         int dSecond = nextSeconds - (int)timespan.TotalSeconds;
+        // A wait that began before midnight counts on past it, when the clock starts again at 0.
+        if (dSecond > listNeedTime[collectCount] * 60)
+        {
+            dSecond -= 86400;
+        }
         int dM = dSecond / 60;
         int dS = dSecond % 60;
         txtTimeShow.text = moneyTxt + " BONUS\nin  00:" + dM.ToString("00") + ":" + dS.ToString("00");

@@ -42,6 +42,7 @@ public class UITopController : MonoBehaviour
         if (DataManager.Instance() == null)
         {
             UnityEngine.SceneManagement.SceneManager.LoadScene(1);
+            return;
         }
         if (MissionsManager.Instance().NextLevel == MissionLevel.LobbyScene)
         {

@@ -23,6 +23,16 @@ public class UnLockLevel : MonoBehaviour {
     }
 
 
+    private void OnDestroy()
+    {
+        // DataManager may already be gone at teardown, so unsubscribing is skipped.
+        if (!DataManager.Instance())
+        {
+            return;
+        }
+        DataManager.Instance().Dele_PlayerLevelUp -= ShowUnlockLevelTip;
+    }
+
     public static void InitData(MissionScript[] lobbyLevel)
     {
         // Later calls are ignored once the list holds data.

@@ -181,9 +181,31 @@ public class LevelFeatureTests : GameTest
         Do("key F"); // three FreeSpin symbols in the bonus add one spin
         Until(() => Mc.StateOfSpin == SpinStates.OnSpin);
         Assert.Equal(100, Mc.FreeSpinTime);
+        Until(() => Mc.StateOfSpin == SpinStates.OnProcessing);
+        Mc.FreeSpinTime = 1; // its last spin comes next: free spins there add one spin too
+        Do("key F");
+        Until(() => Mc.StateOfSpin == SpinStates.OnSpin);
+        Assert.Equal(1, Mc.FreeSpinTime);
         Settle();
         Assert.False(Active("Eggs/Egg1/EggFull1") || Active("Eggs/Egg5/EggFull5"));
         Assert.False(Active("Bottom/BetMask"));
+    }
+
+    [Fact]
+    public void Level8PaybackSimulationLaysNoEgg()
+    {
+        Enter("Level8", 7);
+        bool done = false;
+        Application.logMessageReceived += (text, trace, type) => done |= text.StartsWith("返还率为：");
+        Do("key T");
+        for (int i = 0; i < 60 && !done; i++)
+        {
+            Do("wait 1");
+        }
+        Assert.True(done);
+        Rig(CardType.Type_A, CardType.Type_K, CardType.Type_Q, CardType.Type_J, CardType.Type_10);
+        Spin();
+        Assert.False(Active("Eggs/Egg1/EggFull1"));
     }
 
     [Fact]

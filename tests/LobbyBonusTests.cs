@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -68,6 +69,8 @@ public class LobbyBonusTests : GameTest
         Assert.Equal(6, PlayerPrefs.GetInt("curBonusLevel"));
         Assert.Equal(5000, CollectDaily(5, 2));
         Assert.Equal(1, PlayerPrefs.GetInt("curBonusLevel"));
+        // Last collected a year ago, a day later in the year than today.
+        Assert.Equal(5000, CollectDaily(3, -1));
     }
 
     [Fact]
@@ -122,6 +125,12 @@ public class LobbyBonusTests : GameTest
         TimeBonusAt(2, 100);
         Lobby();
         Assert.Contains("$5,000 BONUS\nin  00:01:", Txt("TimeBonus/TimeShow"));
+
+        // A wait begun before midnight, with 30 s of it left after midnight.
+        typeof(UITimeCollect).GetField("nextSeconds", BindingFlags.Instance | BindingFlags.NonPublic)
+            .SetValue(Find<UITimeCollect>("TimeBonus"), (int)DateTime.Now.TimeOfDay.TotalSeconds + 86400 + 30);
+        Do("wait 1");
+        Assert.Contains("$5,000 BONUS\nin  00:00:", Txt("TimeBonus/TimeShow"));
     }
 
     [Fact]

@@ -87,27 +87,43 @@ public class SpecialRewardTests : GameTest
     }
 
     [Fact]
-    public void BonusChestPaysItsIndexTimesBetThenTheChainEnds()
+    public void BonusChestPaysWhatItShowsDealtAnewEachOpeningThenTheChainEnds()
     {
         Level1();
         Do("key B", "click SpinButton");
         Until(() => Active("QuickBonus"));
+        GameObject panel = GameObject.Find("QuickBonus");
         long coins = Data.TotalCoins, win = MC.WinCoinsNow;
         int bet = MC.BetCoinsNow;
         Assert.Equal(SpinStates.OnProcessing, MC.StateOfSpin);
         Do("click Chest02", "wait 0.1");
-        Assert.Equal(coins + 3 * bet, Data.TotalCoins);
-        Assert.Equal(win + 3 * bet, MC.WinCoinsNow);
+        int paid = (int)(Data.TotalCoins - coins);
+        Assert.Equal(paid.ToValue(), Txt("QuickBonus/Reward02"));
+        Assert.Equal(win + paid, MC.WinCoinsNow);
+        List<string> shown = new List<string>();
         for (int i = 0; i < 6; i++)
         {
-            Assert.Equal(((i + 1) * bet).ToValue(), Txt("QuickBonus/Reward0" + i));
+            shown.Add(Txt("QuickBonus/Reward0" + i));
             Assert.False(Active("QuickBonus/Chest0" + i));
+        }
+        for (int m = 1; m <= 6; m++)
+        {
+            Assert.Contains((m * bet).ToValue(), shown);
         }
         Do("wait 2.8");
         Assert.True(Active("QuickBonus") && !Idle());
         Do("wait 0.5");
         Assert.False(Active("QuickBonus"));
         Assert.True(Idle());
+
+        HashSet<string> third = new HashSet<string>();
+        for (int i = 0; i < 10; i++)
+        {
+            panel.SetActive(true);
+            third.Add(panel.GetComponent<QuickBonuScript>().Reward02.text);
+            panel.SetActive(false);
+        }
+        Assert.True(third.Count > 1);
     }
 
     [Fact]

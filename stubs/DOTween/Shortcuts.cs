@@ -1,5 +1,5 @@
 // Stand-in for DOTween's entry points: the DOTween class (Sequence, CompleteAll) and the DO...
-// shortcuts the game calls on Transform, RectTransform and UI graphics, plus DOComplete.
+// shortcuts the game calls on Transform, RectTransform and UI graphics, plus DOComplete and DOKill.
 using System;
 using DG.Tweening.Core;
 using UnityEngine;
@@ -134,6 +134,12 @@ namespace DG.Tweening
         public static void DOComplete(this Component target)
         {
             TweenRunner.CompleteWhere(t => (object)t.target == target);
+        }
+
+        /// <summary>Drops the target's running tweens where they are (no callbacks).</summary>
+        public static void DOKill(this Component target)
+        {
+            TweenRunner.KillWhere(t => (object)t.target == target);
         }
     }
 }

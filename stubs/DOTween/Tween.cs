@@ -17,17 +17,11 @@ namespace DG.Tweening
     public abstract class Tween
     {
         internal UnityEngine.Object target;
-        internal Sequence parent;
         internal float delay, duration, at, elapsed;
         internal int loops = 1;
         internal LoopType loopType;
         internal bool relative, started, done;
         internal TweenCallback onComplete;
-
-        internal bool Relative
-        {
-            get { return relative || (parent != null && parent.Relative); }
-        }
 
         /// <summary>True when the tween's target has been destroyed.</summary>
         internal virtual bool Dead
@@ -121,7 +115,7 @@ namespace DG.Tweening
             tw.begin = () =>
             {
                 from = get();
-                to = tw.Relative ? add(from, value) : value;
+                to = tw.relative ? add(from, value) : value;
             };
             tw.apply = p => set(p >= 1 ? to : p <= 0 ? from : lerp(from, to, p));
             TweenRunner.Add(tw);
@@ -182,7 +176,6 @@ namespace DG.Tweening
         Sequence Insert(float time, Tween t)
         {
             TweenRunner.Remove(t);
-            t.parent = this;
             t.at = time;
             tweens.Add(t);
             duration = Math.Max(duration, time + t.delay + t.duration * Math.Max(t.loops, 1));
@@ -237,6 +230,7 @@ namespace DG.Tweening
             return t;
         }
 
+        /// <summary>End = start + value. On a Sequence it does nothing: the tweens in it keep their own.</summary>
         public static T SetRelative<T>(this T t, bool relative = true) where T : Tween
         {
             t.relative = relative;

@@ -40,6 +40,11 @@ namespace DG.Tweening.Core
             tweens.RemoveAll(t => t.done);
         }
 
+        internal static void KillWhere(Predicate<Tween> match)
+        {
+            tweens.RemoveAll(match);
+        }
+
         /// <summary>A tween that throws (e.g. its setter) is logged and dropped; the rest go on.</summary>
         static void Step(Tween t, Action action)
         {

@@ -18,13 +18,20 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
-        public float volume = 1f;
         public bool mute;
+        float level = 1f;
         [NonSerialized] bool playing;
         [NonSerialized] bool paused;
         [NonSerialized] double startedAt;
         [NonSerialized] double pausedAt;
         [NonSerialized] double oneShotEnd;
+
+        /// <summary>Clamped to 0..1, as Unity does.</summary>
+        public float volume
+        {
+            get { return level; }
+            set { level = Mathf.Clamp01(value); }
+        }
 
         public bool isPlaying
         {

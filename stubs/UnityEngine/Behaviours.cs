@@ -46,6 +46,8 @@ namespace UnityEngine
             }
         }
 
+        public bool isActiveAndEnabled { get { return on && gameObject.activeInHierarchy; } }
+
         internal override bool IsOn { get { return on; } }
     }
 

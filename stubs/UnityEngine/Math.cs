@@ -150,6 +150,12 @@ namespace UnityEngine
         public static float Sin(float f) { return (float)Math.Sin(f); }
         public static float Cos(float f) { return (float)Math.Cos(f); }
         public static float Clamp01(float value) { return value < 0 ? 0 : value > 1 ? 1 : value; }
+
+        /// <summary>Equal within a small tolerance relative to the values' size.</summary>
+        public static bool Approximately(float a, float b)
+        {
+            return Math.Abs(a - b) <= 1e-6f * Math.Max(1f, Math.Max(Math.Abs(a), Math.Abs(b)));
+        }
     }
 
     /// <summary>Unity's Random: int ranges exclude max, float ranges include it. Engine.Reset reseeds it.</summary>
