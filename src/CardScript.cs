@@ -13,7 +13,7 @@ public class CardScript : MonoBehaviour
     private int _oriIndex;
     public Image CardImage;
 
-    private CardsImagesSetting _cardsController;
+    private CardsImagesSetting _cardsImages;
     private StackScript _stackScript;
     private Vector2 _topPos;
     private float _animaSpeed;
@@ -21,7 +21,7 @@ public class CardScript : MonoBehaviour
 
     void Awake()
     {
-        _cardsController = GetComponentInParent<CardsImagesSetting>();
+        _cardsImages = GetComponentInParent<CardsImagesSetting>();
         _stackScript = GetComponentInParent<StackScript>();
         _topPos = GetComponentInParent<StackScript>().TopPos;
         _oneHeight = GetComponent<RectTransform>().rect.height;
@@ -34,7 +34,7 @@ public class CardScript : MonoBehaviour
         SetRandomCardImage();
         // Rerolls once when the first face in the list comes up, which lowers but does not remove
         // its chance at start.
-        if (CardImage.sprite == _cardsController.CardsImagesList[0])
+        if (CardImage.sprite == _cardsImages.CardsImagesList[0])
         {
             SetRandomCardImage();
         }
@@ -106,29 +106,29 @@ public class CardScript : MonoBehaviour
 
     public void SetRandomCardImage()
     {
-        int standatNum = UnityEngine.Random.Range(0, _cardsController.CardsImagesList.Count);
-        CardImage.sprite = _cardsController.CardsImagesList[standatNum];
+        int randomIndex = UnityEngine.Random.Range(0, _cardsImages.CardsImagesList.Count);
+        CardImage.sprite = _cardsImages.CardsImagesList[randomIndex];
     }
 
     public void SetRealCardImage()
     {
         switch (TypeOfCard)
         {
-            case CardType.Type_A:CardImage.sprite = _cardsController.s_Type_A;break;
-            case CardType.Type_K:CardImage.sprite = _cardsController.s_Type_K;break;
-            case CardType.Type_Q:CardImage.sprite = _cardsController.s_Type_Q;break;
-            case CardType.Type_J:CardImage.sprite = _cardsController.s_Type_J;break;
-            case CardType.Type_10:CardImage.sprite = _cardsController.s_Type_10;break;
-            case CardType.Type_One:CardImage.sprite = _cardsController.s_Type_One;break;
-            case CardType.Type_Two:CardImage.sprite = _cardsController.s_Type_Two;break;
-            case CardType.Type_Three:CardImage.sprite = _cardsController.s_Type_Three;break;
-            case CardType.Type_Four:CardImage.sprite = _cardsController.s_Type_Four;break;
-            case CardType.Type_Five:CardImage.sprite = _cardsController.s_Type_Five;break;
-            case CardType.Wild:CardImage.sprite = _cardsController.s_Wild;break;
-            case CardType.FreeSpin:CardImage.sprite = _cardsController.s_FreeSpin;break;
-            case CardType.Bonus:CardImage.sprite = _cardsController.s_Bonus;break;
-            case CardType.Scroll:CardImage.sprite = _cardsController.s_Scroll;break;
-            case CardType.Jackpot:CardImage.sprite = _cardsController.s_Jackpot;break;
+            case CardType.Type_A:CardImage.sprite = _cardsImages.s_Type_A;break;
+            case CardType.Type_K:CardImage.sprite = _cardsImages.s_Type_K;break;
+            case CardType.Type_Q:CardImage.sprite = _cardsImages.s_Type_Q;break;
+            case CardType.Type_J:CardImage.sprite = _cardsImages.s_Type_J;break;
+            case CardType.Type_10:CardImage.sprite = _cardsImages.s_Type_10;break;
+            case CardType.Type_One:CardImage.sprite = _cardsImages.s_Type_One;break;
+            case CardType.Type_Two:CardImage.sprite = _cardsImages.s_Type_Two;break;
+            case CardType.Type_Three:CardImage.sprite = _cardsImages.s_Type_Three;break;
+            case CardType.Type_Four:CardImage.sprite = _cardsImages.s_Type_Four;break;
+            case CardType.Type_Five:CardImage.sprite = _cardsImages.s_Type_Five;break;
+            case CardType.Wild:CardImage.sprite = _cardsImages.s_Wild;break;
+            case CardType.FreeSpin:CardImage.sprite = _cardsImages.s_FreeSpin;break;
+            case CardType.Bonus:CardImage.sprite = _cardsImages.s_Bonus;break;
+            case CardType.Scroll:CardImage.sprite = _cardsImages.s_Scroll;break;
+            case CardType.Jackpot:CardImage.sprite = _cardsImages.s_Jackpot;break;
         }
     }
 }

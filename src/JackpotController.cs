@@ -95,26 +95,26 @@ public class JackpotController : MonoBehaviour
     /// <returns></returns>
     public long GetJackpot() //获得Jackpot返回赢得金额，未获得返回0
     {
-        int num = 0;
+        int jackpotCount = 0;
         // If several results are Jackpot wins, only the last one's count is used.
         foreach (SpinWinLine winLine in MC.WinResultList)
         {
             if (winLine.WinType == CardType.Jackpot)
             {
-                num = winLine.WinNum;
+                jackpotCount = winLine.WinNum;
             }
         }
         // Fewer than three Jackpot symbols pays nothing. Three pays Minor, four pays Major, and
         // five or more pays Super.
-        if (num == 3)
+        if (jackpotCount == 3)
         {
             return MinorValue;
         }
-        else if (num == 4)
+        else if (jackpotCount == 4)
         {
             return MajorValue;
         }
-        else if (num >= 5)
+        else if (jackpotCount >= 5)
         {
             return SuperValue;
         }

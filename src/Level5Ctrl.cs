@@ -40,7 +40,7 @@ public class Level5Ctrl : MonoBehaviour, IAllCardStop
 
     private bool CheckWild(int index)
     {
-        bool isTrue = false;
+        bool foundWild = false;
         for (int j = 0; j < MachineController.curMachine.SlotsList_Result[index].Length; j++)
         {
             if (MachineController.curMachine.SlotsList_Result[index][j] == CardType.Wild)
@@ -53,12 +53,12 @@ public class Level5Ctrl : MonoBehaviour, IAllCardStop
                 {
                     MachineController.curMachine.SlotsList_Result[index][k] = CardType.Wild;
                 }
-                isTrue = true;
+                foundWild = true;
                 // One wild is enough; the whole reel is already wild.
                 break;
             }
         }
-        return isTrue;
+        return foundWild;
     }
 
     private void Start()

@@ -549,23 +549,21 @@ public class MachineController : MonoBehaviour
     /// <returns></returns>
     public long GetWinCoins()
     {
-        long temp = 0;
-        int temp_betis = BetCoinsNow / (int)RewardLinesNumber;
-        int temp_winmul = 0;
+        int betPerLine = BetCoinsNow / (int)RewardLinesNumber;
+        int totalMultiple = 0;
 
         foreach (var i in WinResultList)
         {
-            string temp_linenum = "RewardLine: ";
+            string lineText = "RewardLine: ";
             foreach (var j in i.WinLine)
             {
-                temp_linenum += (j.ToString() + "-");
+                lineText += (j.ToString() + "-");
             }
-            Logger("Get: " + i.WinNum + " Symbol || RewardType: " + i.WinType + " || RewardMul: " + i.WinMultiple + " || RewardLine" + temp_linenum);
-            temp_winmul += i.WinMultiple;
+            Logger("Get: " + i.WinNum + " Symbol || RewardType: " + i.WinType + " || RewardMul: " + i.WinMultiple + " || RewardLine" + lineText);
+            totalMultiple += i.WinMultiple;
         }
         // The product is computed in int before it is widened to long.
-        temp = temp_winmul * temp_betis;
-        return temp;
+        return totalMultiple * betPerLine;
     }
     /// <summary>
     /// 公开method:转动方法与停止方法
@@ -1501,16 +1499,16 @@ public class MachineController : MonoBehaviour
         int _back = 0;//回报总额
         int _reward = 0;
         List<int> _backsList = new List<int>();
-        // jisuan_time grows when free spins are won, so extra spins run at no cost, while averages
+        // spinsToRun grows when free spins are won, so extra spins run at no cost, while averages
         // divide by the original `time`.
-        int jisuan_time = time;
-        for (int i = 0; i < jisuan_time; i++)
+        int spinsToRun = time;
+        for (int i = 0; i < spinsToRun; i++)
         {
-            int one = Simulation(ref jisuan_time);
-            if (one > 0)
+            int spinReturn = Simulation(ref spinsToRun);
+            if (spinReturn > 0)
                 _reward++;
-            _back += one;
-            _backsList.Add(one);
+            _back += spinReturn;
+            _backsList.Add(spinReturn);
             yield return new WaitForEndOfFrame();
         }
 
