@@ -104,7 +104,7 @@ public class BigBonusForm : MonoBehaviour
     {
         spinButton.enabled = false;
         spinButton.GetComponent<Image>().sprite = canNotSpinSpi;
-        spinButtonPart.gameObject.SetActive(false);
+        spinButtonPart.SetActive(false);
         // Spins every child wheel at once, and each sets its own value when it stops.
         foreach (AllBigBonus bigBonus in GetComponentsInChildren<AllBigBonus>())
         {

@@ -112,7 +112,7 @@ public class ExtraBonus : MonoBehaviour
         isNeedShowMap = cardScrollTrans != null;
 
         // Sets the scroll chance for this spin from the current fragment count.
-        ctSetting.perCent_Scroll = RandomExtraBonus();
+        ctSetting.perCent_Scroll = GetScrollChance();
     }
 
     /// <summary>
@@ -143,7 +143,7 @@ public class ExtraBonus : MonoBehaviour
     /// Returns the scroll chance as 100 - n: 18 normally, 13 at two fragments, 10 at six, 8 at
     /// nine. It returns 0 during free spins or while the map panel is showing.
     /// </summary>
-    public int RandomExtraBonus()
+    public int GetScrollChance()
     {
         Debug.Log(mapPanel);
         if (mapPanel == null)
@@ -268,7 +268,7 @@ public class ExtraBonus : MonoBehaviour
                         else
                         {
                             ShowMapPanel(false);
-                            GameObject.Find("SpecialRewards").GetComponent<SpecialRewardController>().NextSpecialState(2);
+                            GameObject.Find("SpecialRewards").GetComponent<SpecialRewardController>().NextSpecialState((int)SepcialRewardState.End);
                         }
                     });
                 });
@@ -322,25 +322,25 @@ public class ExtraBonus : MonoBehaviour
         AudioManager.Instance().PlayEffectFromRes("Sound/Clip/btnFastBonus", false);
         // Pick weights: 85% gives 3–7, 5% gives 1–2, 9% gives 10–15, and 1% gives 20–30
         // (Random.Range int has an exclusive upper bound).
-        int index = UnityEngine.Random.Range(0, 100);
-        if (index < 85)
+        int pick = UnityEngine.Random.Range(0, 100);
+        if (pick < 85)
         {
-            index = UnityEngine.Random.Range(3, 8);
+            pick = UnityEngine.Random.Range(3, 8);
         }
-        else if (index < 90)
+        else if (pick < 90)
         {
-            index = UnityEngine.Random.Range(1, 3);
+            pick = UnityEngine.Random.Range(1, 3);
         }
-        else if (index < 99)
+        else if (pick < 99)
         {
-            index = UnityEngine.Random.Range(CAN_OPEN_BOX_COUNT, 16);
+            pick = UnityEngine.Random.Range(10, 16);
         }
         else
         {
-            index = UnityEngine.Random.Range(20, 31);
+            pick = UnityEngine.Random.Range(20, 31);
         }
-        btn.GetComponentInChildren<Text>().text = index + string.Empty;
-        randBet.Add(index);
+        btn.GetComponentInChildren<Text>().text = pick + string.Empty;
+        randBet.Add(pick);
 
         UpdateGamePanelUI();
         // The result panel opens after 0.5 s, once UpdateGamePanelUI has set winCredits.
@@ -360,12 +360,12 @@ public class ExtraBonus : MonoBehaviour
         {
             if (btnBox[i] != curBtn)
             {
-                int index = UnityEngine.Random.Range(1, 31);
-                if (index > 15 && UnityEngine.Random.Range(0, 100) < 90)
+                int shownValue = UnityEngine.Random.Range(1, 31);
+                if (shownValue > 15 && UnityEngine.Random.Range(0, 100) < 90)
                 {
-                    index = UnityEngine.Random.Range(1, 8);
+                    shownValue = UnityEngine.Random.Range(1, 8);
                 }
-                btnBox[i].GetComponentInChildren<Text>().text = index + string.Empty;
+                btnBox[i].GetComponentInChildren<Text>().text = shownValue + string.Empty;
                 btnBox[i].GetComponent<Image>().color = colorGray;
             }
         }
@@ -392,7 +392,7 @@ public class ExtraBonus : MonoBehaviour
         });
         AudioManager.Instance().PlayEffectFromRes("Sound/Clip/btnCollect", false);
         ShowMapPanel(false);
-        GameObject.Find("SpecialRewards").GetComponent<SpecialRewardController>().NextSpecialState(2);
+        GameObject.Find("SpecialRewards").GetComponent<SpecialRewardController>().NextSpecialState((int)SepcialRewardState.End);
     }
 
     void DelayPlayCoinSound()
@@ -406,13 +406,13 @@ public class ExtraBonus : MonoBehaviour
     /// </summary>
     void UpdateGamePanelUI()
     {
-        int mutil = 0;
+        int multiple = 0;
         for (int i = 0; i < randBet.Count; i++)
         {
-            mutil += randBet[i];
+            multiple += randBet[i];
         }
-        txtMultiplay.text = mutil.ToString();
-        winCredits = mutil * mc.BetCoinsNow;
+        txtMultiplay.text = multiple.ToString();
+        winCredits = multiple * mc.BetCoinsNow;
         txtBetCredits.text = winCredits.ToValue();
     }
 

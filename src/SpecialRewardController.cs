@@ -82,13 +82,13 @@ public class SpecialRewardController : MonoBehaviour
     {
         switch (state)
         {
-            case 0:
+            case (int)SepcialRewardState.Jackpot:
                 ShowJackpot();
                 break;
-            case 1:
+            case (int)SepcialRewardState.Scroll:
                 ShowScroll();
                 break;
-            case 2:
+            case (int)SepcialRewardState.End:
                 EndSpecailState();
                 break;
             default:

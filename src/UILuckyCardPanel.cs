@@ -214,9 +214,9 @@ public class UILuckyCardPanel : MonoBehaviour
         NextLuckyCard();
     }
 
-    private void AddBetCoin(int bet)
+    private void AddBetCoin(int multiple)
     {
-        if (bet == 0)
+        if (multiple == 0)
         {
             // The stake before the loss is kept for a paid retry.
             lastCoin = curCoin;
@@ -239,7 +239,7 @@ public class UILuckyCardPanel : MonoBehaviour
         }
 
         // A loss multiplies by 0, which sets curCoin to zero.
-        curCoin *= bet;
+        curCoin *= multiple;
         transform.DORotate(Vector3.zero, 0.3f).OnComplete(() =>
         {
             Tools.Instance().ChangeValue(TxtCurWin, curCoin);

@@ -305,13 +305,13 @@ public class SpecialRewardTests : GameTest
         foreach (KeyValuePair<int, int> held in chance)
         {
             extra.mapCount = held.Key;
-            Assert.Equal(held.Value, extra.RandomExtraBonus());
+            Assert.Equal(held.Value, extra.GetScrollChance());
         }
         MC.FreeSpinTime = 1;
-        Assert.Equal(0, extra.RandomExtraBonus());
+        Assert.Equal(0, extra.GetScrollChance());
         MC.FreeSpinTime = 0;
         extra.mapPanel.SetActive(true);
-        Assert.Equal(0, extra.RandomExtraBonus());
+        Assert.Equal(0, extra.GetScrollChance());
     }
 
     [Fact]
