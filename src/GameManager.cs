@@ -31,10 +31,10 @@ public class GameManager : MonoBehaviour
 
         if (Input.GetKeyDown(KeyCode.P))
         {
-            MissionScript[] styles = FindObjectsOfType<MissionScript>();
-            for (int i = 0; i < styles.Length; i++)
+            MissionScript[] missions = FindObjectsOfType<MissionScript>();
+            for (int i = 0; i < missions.Length; i++)
             {
-                styles[i].transform.GetChild(0).gameObject.SetActive(false);
+                missions[i].transform.GetChild(0).gameObject.SetActive(false);
             }
         }
 

@@ -88,22 +88,16 @@ public class PopupsControl : MonoBehaviour
     /// </summary>
     public void Riqi()
     {
-        string d2 = "2018-12-22";
-        DateTime beginTime2 = DateTime.Parse(d2);
-        string d3 = "2019-1-8";
-        DateTime endTime2 = DateTime.Parse(d3);
-        bool is3 = IsInDate(DateTime.Now, beginTime2, endTime2);
-        string d7 = "2018-12-22";
-        DateTime beginTime7 = DateTime.Parse(d7);
-        string d4 = "2019-1-8";
-        DateTime endTime7 = DateTime.Parse(d4);
-        bool is4 = IsInDate(DateTime.Now, beginTime7, endTime7);
-        string d5 = "2018-12-22";
-        DateTime beginTime8 = DateTime.Parse(d5);
-        string d6 = "2019-1-8";
-        DateTime endTime8 = DateTime.Parse(d6);
-        bool is5 = IsInDate(DateTime.Now, beginTime8, endTime8);
-        if (is3 || is4 || is5)
+        DateTime beginTime1 = DateTime.Parse("2018-12-22");
+        DateTime endTime1 = DateTime.Parse("2019-1-8");
+        bool inRange1 = IsInDate(DateTime.Now, beginTime1, endTime1);
+        DateTime beginTime2 = DateTime.Parse("2018-12-22");
+        DateTime endTime2 = DateTime.Parse("2019-1-8");
+        bool inRange2 = IsInDate(DateTime.Now, beginTime2, endTime2);
+        DateTime beginTime3 = DateTime.Parse("2018-12-22");
+        DateTime endTime3 = DateTime.Parse("2019-1-8");
+        bool inRange3 = IsInDate(DateTime.Now, beginTime3, endTime3);
+        if (inRange1 || inRange2 || inRange3)
         {
             Mask.SetActive(true);
             GO_Christmas.SetActive(true);

@@ -91,12 +91,12 @@ public class TimeView : MonoBehaviour
         TimeSpan ts = _time.Subtract(DateTime.Now);
         int compareResult = _time.CompareTo(DateTime.Now);
         // ts.Days is never above 3 here, so two digits are enough.
-        string suplay = ts.Days.ToString("00") + ":" + ts.Hours.ToString("00") + ":" + ts.Minutes.ToString("00") + ":" + ts.Seconds.ToString("00");
+        string countdown = ts.Days.ToString("00") + ":" + ts.Hours.ToString("00") + ":" + ts.Minutes.ToString("00") + ":" + ts.Seconds.ToString("00");
         if (compareResult < 0)
         {
             return "Complete";
         }
-        return suplay;
+        return countdown;
     }
 
     private bool IsInDate(DateTime dt, DateTime dt1, DateTime dt2)

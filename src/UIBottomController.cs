@@ -63,13 +63,13 @@ public class UIBottomController : MonoBehaviour
     {
         if (act)
         {
-            AddBet.GetComponent<Button>().enabled = true;
-            ReduceBet.GetComponent<Button>().enabled = true;
+            AddBet.enabled = true;
+            ReduceBet.enabled = true;
         }
         else
         {
-            AddBet.GetComponent<Button>().enabled = false;
-            ReduceBet.GetComponent<Button>().enabled = false;
+            AddBet.enabled = false;
+            ReduceBet.enabled = false;
         }
     }
 
@@ -81,25 +81,25 @@ public class UIBottomController : MonoBehaviour
         //添加币值到最大值，隐藏增加币值
         if (number == 1)
         {
-            AddBet.GetComponent<Button>().enabled = false;
+            AddBet.enabled = false;
             AddBet.gameObject.SetActive(false);
         }
         //显示增加币值
         if (number == 2)
         {
-            AddBet.GetComponent<Button>().enabled = true;
+            AddBet.enabled = true;
             AddBet.gameObject.SetActive(true);
         }
         //减少币值到最小值，隐藏减少币值
         if (number == 3)
         {
-            ReduceBet.GetComponent<Button>().enabled = false;
+            ReduceBet.enabled = false;
             ReduceBet.gameObject.SetActive(false);
         }
         //显示减少币值
         if (number == 4)
         {
-            ReduceBet.GetComponent<Button>().enabled = true;
+            ReduceBet.enabled = true;
             ReduceBet.gameObject.SetActive(true);
         }
 
@@ -116,7 +116,7 @@ public class UIBottomController : MonoBehaviour
         }
         else
         {
-            FreeSpinView.text = string.Empty + MC.FreeSpinTime.ToString();
+            FreeSpinView.text = MC.FreeSpinTime.ToString();
         }
 
         if (FreeSpinView.text == string.Empty)

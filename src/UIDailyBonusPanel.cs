@@ -40,29 +40,29 @@ public class UIDailyBonusPanel : MonoBehaviour
             Today.gameObject.SetActive(true);
         }
 
-        int a=DateTime.Now.DayOfYear;//两个数 为 当前从1月1号 为基准 过了多少天
-        int c = PlayerPrefs.GetInt("lastBonusDay", a - 2);
+        int today=DateTime.Now.DayOfYear;//两个数 为 当前从1月1号 为基准 过了多少天
+        int lastBonusDay = PlayerPrefs.GetInt("lastBonusDay", today - 2);
         curBonusLevel = PlayerPrefs.GetInt("curBonusLevel", 0);
         // A later day than today was stored last year: count today on from last year's days.
-        if (c > a)
+        if (lastBonusDay > today)
         {
-            a += DateTime.IsLeapYear(DateTime.Now.Year - 1) ? 366 : 365;
+            today += DateTime.IsLeapYear(DateTime.Now.Year - 1) ? 366 : 365;
         }
-        if (a - c > 1)
+        if (today - lastBonusDay > 1)
         {
             curBonusLevel = 0;
             PlayerPrefs.SetInt("curBonusLevel", curBonusLevel);
         }
 
-        Text[] letus = txtParent.GetComponentsInChildren<Text>();
+        Text[] bonusTexts = txtParent.GetComponentsInChildren<Text>();
 
-        for (int i = 0; i < letus.Length; i++)
+        for (int i = 0; i < bonusTexts.Length; i++)
         {
-            letus[i].text = listDailyBonus[i].ToString("n0");
+            bonusTexts[i].text = listDailyBonus[i].ToString("n0");
         }
         txtDailyBonus.text = "0";
 
-        if (a - c >=1)
+        if (today - lastBonusDay >=1)
         {
             btnCollect.gameObject.SetActive(true);
             txtDailyBonus.text = listDailyBonus[curBonusLevel].ToString("n0");

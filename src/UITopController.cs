@@ -99,12 +99,12 @@ public class UITopController : MonoBehaviour
         if (endVal > prog.fillAmount)
         {
             // About one step per 1% of fill, every 0.02 s, e.g. 0.3 to 0.8 takes 50 steps.
-            int _time = (int)(100 * (endVal - prog.fillAmount));
-            float _one = (endVal - prog.fillAmount) / _time;
+            int steps = (int)(100 * (endVal - prog.fillAmount));
+            float step = (endVal - prog.fillAmount) / steps;
 
-            for (int i = 0; i < _time; i++)
+            for (int i = 0; i < steps; i++)
             {
-                prog.fillAmount += _one;
+                prog.fillAmount += step;
                 yield return new WaitForSeconds(0.02f);
 
             }
@@ -114,21 +114,21 @@ public class UITopController : MonoBehaviour
         {
             // A lower target means a level up: fill to full, wrap to 0, then fill to the new
             // value.
-            int _time = (int)(100 * (1 - prog.fillAmount));
-            float _one = (1 - prog.fillAmount) / _time;
+            int steps = (int)(100 * (1 - prog.fillAmount));
+            float step = (1 - prog.fillAmount) / steps;
 
-            for (int i = 0; i < _time; i++)
+            for (int i = 0; i < steps; i++)
             {
-                prog.fillAmount += _one;
+                prog.fillAmount += step;
                 yield return new WaitForSeconds(0.02f);
             }
             prog.fillAmount = 0;
-            _time = (int)(100 * (endVal - prog.fillAmount));
-            _one = (endVal - prog.fillAmount) / _time;
+            steps = (int)(100 * (endVal - prog.fillAmount));
+            step = (endVal - prog.fillAmount) / steps;
 
-            for (int i = 0; i < _time; i++)
+            for (int i = 0; i < steps; i++)
             {
-                prog.fillAmount += _one;
+                prog.fillAmount += step;
                 yield return new WaitForSeconds(0.02f);
             }
             prog.fillAmount = endVal;
@@ -143,10 +143,10 @@ public class UITopController : MonoBehaviour
             CloseMenu();
             return;
         }
-        int _scenceIdx = SceneManager.GetActiveScene().buildIndex;
+        int sceneIndex = SceneManager.GetActiveScene().buildIndex;
 
         // Build indices above 2 are treated as game scenes, others as the lobby.
-        if (_scenceIdx > 2)
+        if (sceneIndex > 2)
         {
             GameUI.SetActive(true);
             AudioManager.Instance().PlayEffectFromRes("Sound/Clip/btnMenu");
