@@ -135,16 +135,15 @@ public class AnimTool : MonoBehaviour {
 	/// <param name="delayTime">延迟时间</param>
 	public void CircleFill(Image img, float endValue, float time = 0.6f, float startValue = -1, float delayTime = 0)
 	{
-		string funcName = "DoCircleFill";
-		ArrayList paramers = new ArrayList ();
-		paramers.Add(img);
-		paramers.Add(endValue);
-		paramers.Add(time);
-		paramers.Add(startValue);
-		paramers.Add(delayTime);
+		ArrayList parameters = new ArrayList ();
+		parameters.Add(img);
+		parameters.Add(endValue);
+		parameters.Add(time);
+		parameters.Add(startValue);
+		parameters.Add(delayTime);
 		// A string-named coroutine takes only one argument, so the parameters are packed into an
 		// ArrayList and unpacked in order in DoCircleFill.
-		StartCoroutine(funcName,paramers);
+		StartCoroutine("DoCircleFill",parameters);
 	}
 
 	IEnumerator DoCircleFill(ArrayList ary)
@@ -153,7 +152,7 @@ public class AnimTool : MonoBehaviour {
 		float endValue = (float)ary[1];
 		// Turns seconds into steps, assuming 60 FixedUpdates per second. For example, 0.6s gives
 		// 36 steps.
-		float time = (float)ary[2]*60;
+		float steps = (float)ary[2]*60;
 		float startValue = (float)ary[3];
 		float delayTime = (float)ary[4];
 
@@ -162,9 +161,9 @@ public class AnimTool : MonoBehaviour {
 		{
 			img.fillAmount = startValue;
 		}
-		float delta = (endValue - img.fillAmount) / time;
+		float delta = (endValue - img.fillAmount) / steps;
 		yield return new WaitForSeconds(delayTime);
-		for (int i = 0; i < time; i++)
+		for (int i = 0; i < steps; i++)
 		{
 			yield return new WaitForFixedUpdate();
 			img.fillAmount += delta;
@@ -208,8 +207,8 @@ public class AnimTool : MonoBehaviour {
 
     IEnumerator CoinMove(Transform transCoin, Vector3 startPos, Vector3 endPos)
     {
-        float delay = UnityEngine.Random.Range(0.1f, 0.8f);
-        transCoin.DOShakeScale(delay, 0.8f, 10);
+        float shakeDuration = UnityEngine.Random.Range(0.1f, 0.8f);
+        transCoin.DOShakeScale(shakeDuration, 0.8f, 10);
         //时间交错
         yield return new WaitForSeconds(0.1f * transCoin.GetSiblingIndex());
         //先随便移动

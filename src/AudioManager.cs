@@ -9,11 +9,11 @@ public class AudioManager : MonoBehaviour
     /// <summary>
     /// 常用音乐
     /// </summary>
-    private AudioSource _musicSourceClip;
+    private AudioSource _musicSource;
     /// <summary>
     /// 存储音效
     /// </summary>
-    private System.Collections.Generic.List<EffectAudio> _effectSourceClip;
+    private System.Collections.Generic.List<EffectAudio> _effectAudios;
     /// <summary>
     /// 音乐管理类唯一标识
     /// </summary>
@@ -49,7 +49,7 @@ public class AudioManager : MonoBehaviour
         {
             _soundVolume = value;
 
-            foreach (var item in _effectSourceClip)
+            foreach (var item in _effectAudios)
             {
                 item.source.volume = value;
             }
@@ -69,7 +69,7 @@ public class AudioManager : MonoBehaviour
         set
         {
             _musicVolume = value;
-            _musicSourceClip.volume = value;
+            _musicSource.volume = value;
 
         }
         get
@@ -88,14 +88,14 @@ public class AudioManager : MonoBehaviour
         // by hand has no sources and throws on first use.
         if (!_instance)
         {
-            GameObject _types = GameObject.Find("GameManager");
-            if (_types == null)
+            GameObject gameManager = GameObject.Find("GameManager");
+            if (gameManager == null)
             {
-                _types = new GameObject("GameManager");
+                gameManager = new GameObject("GameManager");
             }
-            _instance = _types.AddComponent<AudioManager>();
-            _instance._musicSourceClip = _types.AddComponent<AudioSource>();
-            _instance._effectSourceClip = new System.Collections.Generic.List<EffectAudio>();
+            _instance = gameManager.AddComponent<AudioManager>();
+            _instance._musicSource = gameManager.AddComponent<AudioSource>();
+            _instance._effectAudios = new System.Collections.Generic.List<EffectAudio>();
         }
         return _instance;
     }
@@ -106,7 +106,7 @@ public class AudioManager : MonoBehaviour
         SceneManager.activeSceneChanged += SceneManager_activeSceneChanged;
     }
 
-    private void SceneManager_activeSceneChanged(Scene sc01, Scene sc02)
+    private void SceneManager_activeSceneChanged(Scene oldScene, Scene newScene)
     {
         this.StopMusic();
         this.StopAllEffect();
@@ -119,11 +119,11 @@ public class AudioManager : MonoBehaviour
     /// <param name="isLoop"></param>
     public void PlayMusic(AudioClip clip, bool isLoop = true)
     {
-        _musicSourceClip.clip = clip;
-        _musicSourceClip.loop = isLoop;
-        _musicSourceClip.volume = MusicVolume;
-        _musicSourceClip.mute = !MusicSwitch;
-        _musicSourceClip.Play();
+        _musicSource.clip = clip;
+        _musicSource.loop = isLoop;
+        _musicSource.volume = MusicVolume;
+        _musicSource.mute = !MusicSwitch;
+        _musicSource.Play();
     }
 
     /// <summary>
@@ -132,11 +132,11 @@ public class AudioManager : MonoBehaviour
     /// <param name="path"></param>
     public void PlayMusicFromRes(string path, bool isLoop)
     {
-        _musicSourceClip.clip = Resources.Load(path, typeof(AudioClip)) as AudioClip;
-        _musicSourceClip.loop = isLoop;
-        _musicSourceClip.volume = MusicVolume;
-        _musicSourceClip.mute = !MusicSwitch;
-        _musicSourceClip.Play();
+        _musicSource.clip = Resources.Load(path, typeof(AudioClip)) as AudioClip;
+        _musicSource.loop = isLoop;
+        _musicSource.volume = MusicVolume;
+        _musicSource.mute = !MusicSwitch;
+        _musicSource.Play();
     }
 
     /// <summary>
@@ -155,7 +155,7 @@ public class AudioManager : MonoBehaviour
         audio.source.loop = isLoop;
         audio.source.mute = !SoundSwitch;
         audio.source.Play();
-        _effectSourceClip.Add(audio);
+        _effectAudios.Add(audio);
     }
 
     public void PlayEffect(AudioClip clip, bool isLoop, float volume)
@@ -168,7 +168,7 @@ public class AudioManager : MonoBehaviour
         audio.source.loop = isLoop;
         audio.source.mute = !SoundSwitch;
         audio.source.Play();
-        _effectSourceClip.Add(audio);
+        _effectAudios.Add(audio);
     }
 
     /// <summary>
@@ -193,7 +193,7 @@ public class AudioManager : MonoBehaviour
         audio.source.loop = isLoop;
         audio.source.mute = !SoundSwitch;
         audio.source.Play();
-        _effectSourceClip.Add(audio);
+        _effectAudios.Add(audio);
     }
 
     /// <summary>
@@ -212,11 +212,11 @@ public class AudioManager : MonoBehaviour
         audio.source.loop = isLoop;
         audio.source.mute = !SoundSwitch;
         audio.source.Play();
-        _effectSourceClip.Add(audio);
+        _effectAudios.Add(audio);
     }
     public void PauseEffect(AudioClip clip)
     {
-        foreach (var item in _effectSourceClip)
+        foreach (var item in _effectAudios)
         {
             if (item.source.clip == clip)
             {
@@ -227,7 +227,7 @@ public class AudioManager : MonoBehaviour
     }
     public void PauseEffect(string clip)
     {
-        foreach (var item in _effectSourceClip)
+        foreach (var item in _effectAudios)
         {
             if (item.key == clip)
             {
@@ -238,7 +238,7 @@ public class AudioManager : MonoBehaviour
     }
     public void ResumeEffect(AudioClip clip)
     {
-        foreach (var item in _effectSourceClip)
+        foreach (var item in _effectAudios)
         {
             if (item.source.clip == clip)
             {
@@ -249,7 +249,7 @@ public class AudioManager : MonoBehaviour
     }
     public void ResumeEffect(string clip)
     {
-        foreach (var item in _effectSourceClip)
+        foreach (var item in _effectAudios)
         {
             if (item.key == clip)
             {
@@ -260,7 +260,7 @@ public class AudioManager : MonoBehaviour
     }
     public void StopEffect(string clip)
     {
-        foreach (var item in _effectSourceClip)
+        foreach (var item in _effectAudios)
         {
             if (item.key == clip)
             {
@@ -271,7 +271,7 @@ public class AudioManager : MonoBehaviour
     }
     public void StopEffect(UnityEngine.AudioClip clip)
     {
-        foreach (var item in _effectSourceClip)
+        foreach (var item in _effectAudios)
         {
             if (item.source.clip == clip)
             {
@@ -285,9 +285,9 @@ public class AudioManager : MonoBehaviour
     /// </summary>
     public void StopMusic()
     {
-        if (_musicSourceClip != null)
+        if (_musicSource != null)
         {
-            _musicSourceClip.Stop();
+            _musicSource.Stop();
         }
 
     }
@@ -297,9 +297,9 @@ public class AudioManager : MonoBehaviour
     /// </summary>
     public void StopAllEffect()
     {
-        if (_effectSourceClip != null)
+        if (_effectAudios != null)
         {
-            foreach (var item in _effectSourceClip)
+            foreach (var item in _effectAudios)
             {
                 item.source.Stop();
                 item.paused = false;
@@ -328,7 +328,7 @@ public class AudioManager : MonoBehaviour
         set
         {
             musicSwitch = value;
-            _musicSourceClip.mute = !musicSwitch;
+            _musicSource.mute = !musicSwitch;
         }
         get
         {
@@ -339,15 +339,15 @@ public class AudioManager : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (_effectSourceClip == null) return;
-        for (int i = 0; i < _effectSourceClip.Count; i++)
+        if (_effectAudios == null) return;
+        for (int i = 0; i < _effectAudios.Count; i++)
         {
             // Removes at most one finished effect per frame, since breaking avoids indexing past
             // the shortened list. Paused effects stay until resumed or stopped.
-            if (!_effectSourceClip[i].source.isPlaying && !_effectSourceClip[i].paused)
+            if (!_effectAudios[i].source.isPlaying && !_effectAudios[i].paused)
             {
-                Destroy(_effectSourceClip[i].source);
-                _effectSourceClip.Remove(_effectSourceClip[i]);
+                Destroy(_effectAudios[i].source);
+                _effectAudios.Remove(_effectAudios[i]);
                 break;
             }
         }

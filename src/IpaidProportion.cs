@@ -17,20 +17,18 @@ public class IpaidProportion : MonoBehaviour
     {
         //计算屏幕范围
         Vector3 corner = Camera.main.ViewportToWorldPoint(new Vector3(1, 1, Mathf.Abs(Camera.main.transform.position.z))); //right top
-        // Despite the names, this is the minimum x, the next is the maximum x, then maximum y and
-        // minimum y.
-        float cameraMaxX = Camera.main.transform.position.x - (corner.x - Camera.main.transform.position.x);  //min X
-        float cameraMaxY = corner.x;  //max X
-        float cameraMinX = corner.y; //max Y
+        float cameraMinX = Camera.main.transform.position.x - (corner.x - Camera.main.transform.position.x);  //min X
+        float cameraMaxX = corner.x;  //max X
+        float cameraMaxY = corner.y; //max Y
         float cameraMinY = Camera.main.transform.position.y - (corner.y - Camera.main.transform.position.y); //min Y
 
-        width = cameraMaxY - cameraMaxX;
-        height = cameraMinX - cameraMinY;
+        width = cameraMaxX - cameraMinX;
+        height = cameraMaxY - cameraMinY;
 
         //设置文本的Sale
-        var scaleHeigth = width / height;
+        var aspectRatio = width / height;
         // Approximately, since the camera maths leaves a rounding error on a 2:1 screen.
-        if (Mathf.Approximately(scaleHeigth, 2))
+        if (Mathf.Approximately(aspectRatio, 2))
         {
             Vector3 vector = new Vector3(0.88f, 0.88f, 0.88f);
 

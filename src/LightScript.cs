@@ -11,7 +11,7 @@ public class LightScript : MonoBehaviour {
     public Ease ShowEase = Ease.Flash;
     Image image;
 
-    bool _canBlinkStop;
+    bool _keepBlinking;
     bool _isLight;
 
 
@@ -30,7 +30,7 @@ public class LightScript : MonoBehaviour {
 
     void Blink()
     {
-        if (!_isLight && !_canBlinkStop)
+        if (!_isLight && !_keepBlinking)
         {
             return;
         }
@@ -56,14 +56,14 @@ public class LightScript : MonoBehaviour {
     {
         if (act)
         {
-            _canBlinkStop = true;
+            _keepBlinking = true;
             // Ends a fade chain still running, so only one drives the alpha.
             image.DOKill();
             Blink();
         }
         else
         {
-            _canBlinkStop = false;
+            _keepBlinking = false;
         }
     }
 

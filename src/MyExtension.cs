@@ -15,7 +15,7 @@ public static class MyExtension {
             return val.ToString();
         }
         string str = string.Empty;
-        string strDanw = string.Empty;
+        string unit = string.Empty;
         long a = 0;
         long b = 0;
         long c = 0;
@@ -35,12 +35,12 @@ public static class MyExtension {
         {
             // The B form keeps 6 decimals. For example, 2,050,000,000 gives "2.05B".
             str = c.ToString() + '.' + b.ToString("D3") + a.ToString("D3");
-            strDanw = "B";
+            unit = "B";
         }
         else if (b != 0)
         {
             str = b.ToString() + '.' + a.ToString("D3");
-            strDanw = "M";
+            unit = "M";
         }
         else if (a != 0)
         {
@@ -85,8 +85,7 @@ public static class MyExtension {
         {
             array[i] = s[i];
         }
-        str = new string(array) + strDanw;
-        return str;
+        return new string(array) + unit;
     }
 
 
@@ -101,7 +100,7 @@ public static class MyExtension {
             return val.ToString();
         }
         string str = string.Empty;
-        string strDanw = string.Empty;
+        string unit = string.Empty;
         long a = 0;
         long b = 0;
         long c = 0;
@@ -120,12 +119,12 @@ public static class MyExtension {
         if (c != 0)
         {
             str = c.ToString() + '.' + b.ToString("D3") + a.ToString("D3");
-            strDanw = "B";
+            unit = "B";
         }
         else if (b != 0)
         {
             str = b.ToString() + '.' + a.ToString("D3");
-            strDanw = "M";
+            unit = "M";
         }
         else if (a != 0)
         {
@@ -165,7 +164,6 @@ public static class MyExtension {
         {
             array[i] = s[i];
         }
-        str = new string(array) + strDanw;
-        return str;
+        return new string(array) + unit;
     }
 }

@@ -9,9 +9,9 @@ public class Tools : MonoBehaviour
 
     private static Tools instance;
 
-    private Coroutine cv01;
-    private Coroutine cv02;
-    private float singleTime = 0.05f;
+    private Coroutine longCountUp;
+    private Coroutine intCountUp;
+    private float stepInterval = 0.05f;
 
     private Tools()
     {
@@ -25,14 +25,14 @@ public class Tools : MonoBehaviour
     {
         if (!instance)
         {
-            GameObject gameObject;
-            gameObject = GameObject.Find("GameManager");
-            Tools controller = gameObject.GetComponent<Tools>();
+            GameObject obj;
+            obj = GameObject.Find("GameManager");
+            Tools controller = obj.GetComponent<Tools>();
             if (controller == null)
             {
-                gameObject.AddComponent<Tools>();
+                obj.AddComponent<Tools>();
             }
-            instance = gameObject.GetComponent<Tools>();
+            instance = obj.GetComponent<Tools>();
         }
         return instance;
     }
@@ -43,16 +43,16 @@ public class Tools : MonoBehaviour
     /// </summary>
     public void ChangeValue(Text text, long endVal, int times = 25, Action call = null)
     {
-        if (cv01 != null)
-            StopCoroutine(cv01);
-        cv01 = StartCoroutine(en_ChangeValue(text, endVal, times, call));
+        if (longCountUp != null)
+            StopCoroutine(longCountUp);
+        longCountUp = StartCoroutine(en_ChangeValue(text, endVal, times, call));
     }
 
     public void ChangeValue(Text text, int endVal, int times = 25, Action call = null)
     {
-        if (cv02 != null)
-            StopCoroutine(cv02);
-        cv02 = StartCoroutine(en_ChangeValue(text, endVal, times,call));
+        if (intCountUp != null)
+            StopCoroutine(intCountUp);
+        intCountUp = StartCoroutine(en_ChangeValue(text, endVal, times,call));
     }
 
     IEnumerator en_ChangeValue(Text t, long endVal, int times, Action call = null)
@@ -63,14 +63,14 @@ public class Tools : MonoBehaviour
         long startVal = Convert.ToInt64(str);
         // The step is truncated. For example, going from 0 to 99 in 25 steps uses steps of 3, and
         // the final line sets 99 exactly.
-        long single = (endVal - startVal) / times;
+        long step = (endVal - startVal) / times;
         for (int i = 0; i < times; i++)
         {
             // Stops if the Text was destroyed while counting; call is not invoked then.
             if (!t)
                 yield break;
-            t.text = (startVal + single * i).ToString("n0");
-            yield return new WaitForSeconds(singleTime);
+            t.text = (startVal + step * i).ToString("n0");
+            yield return new WaitForSeconds(stepInterval);
         }
         if (t == null)
             yield break;
@@ -83,13 +83,13 @@ public class Tools : MonoBehaviour
     {
         var str = t.text.Replace(",", string.Empty);
         long startVal = Convert.ToInt32(str);
-        long single = (endVal - startVal) / times;
+        long step = (endVal - startVal) / times;
         for (int i = 0; i < times; i++)
         {
             if (!t)
                 yield break;
-            t.text = (startVal + single * i).ToString("n0");
-            yield return new WaitForSeconds(singleTime);
+            t.text = (startVal + step * i).ToString("n0");
+            yield return new WaitForSeconds(stepInterval);
         }
         if (t == null)
             yield break;
